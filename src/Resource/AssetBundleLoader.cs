@@ -397,6 +397,7 @@ namespace Resource
         public enum LoadState
         {
             None,
+            Unload = None,
             Loading,
             Loaded,
         }

@@ -1,0 +1,81 @@
+// Stand-in for NGUI's UICamera (its settings, static event delegates and delegate types; the
+// stand-in reads no input itself) and UIEventListener (per-object delegates run by the NGUI event
+// messages, e.g. OnClick sent with SendMessage).
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    public enum EventType { World_3D, UI_3D, World_2D, UI_2D }
+    public class MouseOrTouch { }
+    public class Touch { }
+
+    public delegate bool GetKeyStateFunc(KeyCode key);
+    public delegate float GetAxisFunc(string name);
+    public delegate bool GetAnyKeyFunc();
+    public delegate MouseOrTouch GetMouseDelegate(int button);
+    public delegate MouseOrTouch GetTouchDelegate(int id, bool createIfMissing);
+    public delegate void RemoveTouchDelegate(int id);
+    public delegate void OnScreenResize();
+    public delegate void OnCustomInput();
+    public delegate void OnSchemeChange();
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void FloatDelegate(GameObject go, float delta);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+    public delegate void ObjectDelegate(GameObject go, GameObject obj);
+    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
+    public delegate void MoveDelegate(Vector2 delta);
+    public delegate int GetTouchCountCallback();
+    public delegate Touch GetTouchCallback(int index);
+
+    public static VoidDelegate onClick;
+    public static VoidDelegate onDragStart;
+    public static VoidDelegate onDragEnd;
+    public static BoolDelegate onPress;
+
+    public EventType eventType = EventType.UI_3D;
+    public LayerMask eventReceiverMask = -1;
+    public bool debug;
+    public bool useMouse = true;
+    public bool useTouch = true;
+    public bool useKeyboard = true;
+    public bool useController = true;
+    public bool autoHideCursor = true;
+}
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void FloatDelegate(GameObject go, float delta);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+    public delegate void ObjectDelegate(GameObject go, GameObject obj);
+    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
+
+    public object parameter;
+    public VoidDelegate onClick, onDoubleClick, onDragStart, onDragEnd;
+    public BoolDelegate onHover, onPress, onSelect;
+    public FloatDelegate onScroll;
+    public VectorDelegate onDrag;
+    public ObjectDelegate onDrop;
+    public KeyCodeDelegate onKey;
+
+    void OnClick() { if (onClick != null) onClick(gameObject); }
+    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
+    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
+    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
+    void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
+    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
+    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
+    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
+    void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
+    void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
+
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener l = go.GetComponent<UIEventListener>();
+        if (l == null) l = go.AddComponent<UIEventListener>();
+        return l;
+    }
+}
