@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Behaviour, MonoBehaviour (enabled state, coroutines)
-// and the yield instructions (Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate,
-// AsyncOperation). The stepping itself is in Engine.
+// and the yield instructions (Coroutine, WaitForSeconds, WaitForEndOfFrame,
+// WaitForFixedUpdate, AsyncOperation). The stepping itself is in Engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
