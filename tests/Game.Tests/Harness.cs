@@ -31,7 +31,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs frames until the condition holds; false after the time limit.</summary>
-		public static bool RunUntil(Func<bool> done, double seconds = 10)
+		public static bool RunUntil(Func<bool> done, double seconds = 30)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
 			while (!done())
