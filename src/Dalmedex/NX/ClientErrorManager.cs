@@ -244,6 +244,7 @@ namespace Dalmedex.NX {
 			postDataStr += string.Format("error_content_cs={0}&", Uri.EscapeDataString(strTrace));
 			postDataStr += string.Format("serverNum={0}&", server_num);
 			postDataStr += string.Format("account_name={0}&", Uri.EscapeDataString(account_name));
+			postDataStr += string.Format("time={0}&sign={1}", time, sign);
 
 			// A successful post is recorded under "strTestError" with the time of the latest
 			// logged message, not necessarily this one. That list is never trimmed.
