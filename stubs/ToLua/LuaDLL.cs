@@ -165,11 +165,11 @@ namespace LuaInterface
             return 2;
         }
 
-        // A C# exception from a wrap becomes a Lua error. With no object and a message given (the
-        // wraps' "attempt to index X on a nil value"), that message is the error.
+        // A C# exception from a wrap becomes a Lua error. With no object or a destroyed Unity object
+        // and a message given (the wraps' "attempt to index X on a nil value"), that message is the error.
         public static int toluaL_exception(IntPtr L, Exception e, object o = null, string msg = null)
         {
-            return luaL_throw(L, o == null && msg != null ? msg : e.Message);
+            return luaL_throw(L, (o == null || o.Equals(null)) && msg != null ? msg : e.Message);
         }
 
         // Pushes a C# function (wrapped as described at luaL_throw); the delegate is kept alive.

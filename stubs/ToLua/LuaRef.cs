@@ -66,12 +66,18 @@ namespace LuaInterface
     {
         public LuaTable(int reference, LuaState state) : base(reference, state) { }
 
-        public object this[string key] { get { return RawGet(key); } set { RawSet(key, value); } }
+        // As in tolua, a string key goes through the table's metamethods (a Lua error becomes a
+        // LuaException) and an index is raw.
+        public object this[string key]
+        {
+            get { CheckAlive(); return luaState.Call(luaState.BeginCall(luaState.getFieldRef), new object[] { this, key }, true)[0]; }
+            set { CheckAlive(); luaState.Call(luaState.BeginCall(luaState.setFieldRef), new object[] { this, key, value }, false); }
+        }
         public object this[int key] { get { return RawGet(key); } set { RawSet(key, value); } }
 
         public LuaFunction GetLuaFunction(string name)
         {
-            object o = RawGet(name);
+            object o = this[name];
             if (o is LuaFunction f) return f;
             (o as LuaBaseRef)?.Dispose();
             return null;

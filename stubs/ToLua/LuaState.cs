@@ -28,6 +28,7 @@ namespace LuaInterface
         readonly Dictionary<IntPtr, Type> tableTypes = new Dictionary<IntPtr, Type>();
         readonly Stack<int> marks = new Stack<int>();
         readonly int slot, newClassRef, uboxRef, tracebackRef;
+        internal readonly int getFieldRef, setFieldRef; // t[k] and t[k] = v, metamethods honoured
         internal readonly int wrapRef;
         internal static readonly IntPtr ErrorMark = (IntPtr)0x746F6C75;
 
@@ -89,7 +90,8 @@ dofile = function(name)
   return f()
 end
 _G.typeof = typeof
-return newclass, setmetatable({}, { __mode = 'v' }), debug.traceback";
+return newclass, setmetatable({}, { __mode = 'v' }), debug.traceback,
+  function(t, k) return t[k] end, function(t, k, v) t[k] = v end";
 
         public LuaState()
         {
@@ -111,7 +113,9 @@ return newclass, setmetatable({}, { __mode = 'v' }), debug.traceback";
             LuaDLL.tolua_pushcfunction(L, Log);
             LuaDLL.tolua_pushcfunction(L, TypeOf);
             LuaDLL.tolua_pushcfunction(L, ToLua.op_ToString);
-            LuaDLL.lua_call(L, 5, 3);
+            LuaDLL.lua_call(L, 5, 5);
+            setFieldRef = LuaDLL.luaL_ref(L, REG);
+            getFieldRef = LuaDLL.luaL_ref(L, REG);
             tracebackRef = LuaDLL.luaL_ref(L, REG);
             uboxRef = LuaDLL.luaL_ref(L, REG);
             newClassRef = LuaDLL.luaL_ref(L, REG);

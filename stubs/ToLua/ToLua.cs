@@ -28,7 +28,7 @@ namespace LuaInterface
                 case LuaTypes.LUA_TNUMBER:
                     if (LuaDLL.lua_isinteger(L, pos) == 0) return LuaDLL.lua_tonumber(L, pos);
                     long v = LuaDLL.lua_tointeger(L, pos);
-                    return Math.Abs(v) <= 9007199254740992L ? (object)(double)v : v;
+                    return v >= -9007199254740992L && v <= 9007199254740992L ? (object)(double)v : v;
                 case LuaTypes.LUA_TSTRING: return LuaDLL.lua_tostring(L, pos);
                 case LuaTypes.LUA_TBOOLEAN: return LuaDLL.lua_toboolean(L, pos) != 0;
                 case LuaTypes.LUA_TTABLE: return new LuaTable(Ref(L, pos), LuaState.Get(L));
