@@ -22,6 +22,7 @@ function MainStart()
   T.md5 = M.GetMD5('abc')
   T.masked = NX.KeyWordTools.Instance:Replace('a😀b')
   T.style = tostring(NX.NxTweener.Style.PingPong)
+  T.record = NX.RecordInterface.Instance:SDKCallWithReturn('getInfo')
   T.ok, T.err = pcall(M.LongAdd, 1)
   NX.UIModelManager.Instance:GetUIGameObject('uipb/update/uiupdateview', function(go, parms)
     local tweener = M.AddComponent(go, 'NxTweener')
@@ -42,6 +43,7 @@ function MainOnApplicationPause(paused) T.paused = paused end
 				Assert.Equal("900150983cd24fb0d6963f7d28e17f72", t["md5"]);
 				Assert.Equal("ab", t["masked"]);
 				Assert.Equal("PingPong", t["style"]);
+				Assert.Equal("0", t["record"]);
 				Assert.Equal(false, t["ok"]);
 				Assert.Equal("no overload for method takes '1' arguments", t["err"]);
 				GameObject go = (GameObject)t["go"];
