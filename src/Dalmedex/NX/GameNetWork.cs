@@ -76,7 +76,6 @@ namespace Dalmedex.NX
             if (m_gameSocket != null)
             {
                 m_gameSocket.DoDisconnect();
-                m_gameSocket = null;
             }
         }
 

@@ -49,7 +49,7 @@ namespace Dalmedex.NX
             if (m_receiveThread != null)
             {
                 m_isThreadWork = false;
-                m_receiveThread.Abort ();
+                if (m_receiveThread != Thread.CurrentThread) m_receiveThread.Abort ();
                 m_receiveThread = null;
             }
             m_client = null;
