@@ -11,6 +11,7 @@ public static class LuaBinder
 		L.BeginModule(null);
 		L.BeginModule("Dalmedex");
 		L.BeginModule("NX");
+		Dalmedex_NX_ByteReaderWrap.Register(L);
 		Dalmedex_NX_CSToLuaInterManagerWrap.Register(L);
 		Dalmedex_NX_GameNetWorkWrap.Register(L);
 		Dalmedex_NX_HttpMgrWrap.Register(L);
