@@ -24,6 +24,7 @@ public static class Player
 			}
 		}
 		Configure(data, persistent, prefs, platform);
+		AppDomain.CurrentDomain.UnhandledException += (sender, e) => Console.Error.WriteLine("Exception: " + e.ExceptionObject);
 		BuildScene();
 
 		var commands = new BlockingCollection<string>();
