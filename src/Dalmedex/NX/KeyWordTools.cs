@@ -157,8 +157,7 @@ namespace Dalmedex.NX
         {
             string ret = JhSDKInterface.Instance.SDKCallWithReturn("getKeyboardHeight", null);
             JsonData result = JsonMapper.ToObject(ret);  
-            // A fractional height such as the PC stub's 0.5 may not convert to int, so the value
-            // must be a whole number of pixels.
+            // The height is a whole number of pixels.
             float height = (int)result["height"] * 1.0f;
             // Returns the share of the screen above the keyboard, e.g. 1920 high with a 640
             // keyboard gives 0.667.

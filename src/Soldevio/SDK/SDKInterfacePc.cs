@@ -69,8 +69,7 @@ namespace Soldevio.SDK
                     case "getTextFromClipboard":
                         return OnGetTextFromClipboard();
                     case "getKeyboardHeight":
-                        // 0.5 is not a whole number; GetKeyBoardHeight casts this field to int.
-                        return "{\"height\" : 0.5}";
+                        return "{\"height\" : 0}";
                     case "getSdkInfo":
                         JsonData ret = new JsonData();
                         // Empty channel fields here, while the faked login reports the "soldevio_"
