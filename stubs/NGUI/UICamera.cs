@@ -1,6 +1,7 @@
-// Stand-in for NGUI's UICamera (its settings, static event delegates and delegate types; the
-// stand-in reads no input itself) and UIEventListener (per-object delegates run by the NGUI event
+// Stand-in for NGUI's UICamera (its settings, static event delegates and delegate types, and touch
+// input: there are no colliders to hit, so its events name the camera's own object) and UIEventListener (per-object delegates run by the NGUI event
 // messages, e.g. OnClick sent with SendMessage).
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -41,6 +42,39 @@ public class UICamera : MonoBehaviour
     public bool useKeyboard = true;
     public bool useController = true;
     public bool autoHideCursor = true;
+    public float touchDragThreshold = 40f;
+
+    readonly Dictionary<int, Vector2> mPressed = new Dictionary<int, Vector2>();
+    readonly HashSet<int> mDragging = new HashSet<int>();
+
+    // A touch that begins is a press; moving more than touchDragThreshold pixels from where it
+    // began starts a drag; its end ends the drag (when dragging) and the press.
+    void Update()
+    {
+        if (!useTouch) return;
+        foreach (UnityEngine.Touch t in Input.touches)
+        {
+            int id = t.fingerId;
+            if (t.phase == TouchPhase.Began)
+            {
+                if (mPressed.ContainsKey(id)) continue;
+                mPressed[id] = t.position;
+                if (onPress != null) onPress(gameObject, true);
+            }
+            else if (!mPressed.ContainsKey(id)) continue;
+            else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
+            {
+                mPressed.Remove(id);
+                if (mDragging.Remove(id) && onDragEnd != null) onDragEnd(gameObject);
+                if (onPress != null) onPress(gameObject, false);
+            }
+            else if (!mDragging.Contains(id) && (t.position - mPressed[id]).magnitude > touchDragThreshold)
+            {
+                mDragging.Add(id);
+                if (onDragStart != null) onDragStart(gameObject);
+            }
+        }
+    }
 }
 
 public class UIEventListener : MonoBehaviour

@@ -93,6 +93,7 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) => props[name] = value;
 		public Texture GetTexture(string name) => props.TryGetValue(name, out object v) ? v as Texture : null;
 		public void SetVector(string name, Vector4 value) => props[name] = value;
+		public Vector4 GetVector(string name) => props.TryGetValue(name, out object v) && v is Vector4 f ? f : default(Vector4);
 	}
 
 	public sealed class AssetBundleManifest : Object

@@ -4,10 +4,10 @@ using UnityEngine;
 namespace Dalmedex.NX
 {
 	/// <summary>
-	/// Base tween: after delay, runs the factor from 0 to 1 over duration and hands it to OnUpdate
-	/// each frame. Once plays one pass; Loop and PingPong (which reverses every pass) play loop
-	/// passes, or forever when loop is 0 or less, waiting loopGap between passes. When the last
-	/// pass ends the component disables itself and runs onFinished with current set to it.
+	/// Tween timing: after delay, a pass runs the factor from 0 to 1 over duration. Once plays one
+	/// pass; Loop and PingPong (which reverses every pass) play loop passes, or forever when loop is
+	/// 0 or less, waiting loopGap between passes. When the last pass ends the component disables
+	/// itself and runs onFinished with current set to it.
 	/// </summary>
 	public class NxTweener : MonoBehaviour
 	{
@@ -54,13 +54,6 @@ namespace Dalmedex.NX
 			enabled = true;
 		}
 
-		/// <summary>
-		/// Called each running frame with the tween's factor (0 at the start, 1 at the end).
-		/// </summary>
-		protected virtual void OnUpdate(float factor)
-		{
-		}
-
 		void Start()
 		{
 			if (m_wait < 0f)
@@ -82,7 +75,6 @@ namespace Dalmedex.NX
 				delta = -m_wait;
 			}
 			m_factor = Mathf.Min(1f, m_factor + delta * Mathf.Abs(amountPerDelta));
-			OnUpdate(m_forward ? m_factor : 1f - m_factor);
 			if (m_factor < 1f)
 			{
 				return;
