@@ -13,6 +13,12 @@ namespace Game.Tests
 	{
 		Application.LogCallback keep;
 
+		// A quit in an earlier test leaves the flag set that a new process starts without.
+		public UiTests()
+		{
+			ApplicationStart.bQuitApp = false;
+		}
+
 		public void Dispose()
 		{
 			Application.logMessageReceived -= keep;
@@ -22,7 +28,7 @@ namespace Game.Tests
 		const string LuaMain = @"
 local M, UI, L = Dalmedex.NX.CSToLuaInterManager, Dalmedex.NX.UIModelManager.Instance, Dalmedex.NX.NxActiveEventListener
 function MainStart()
-  local panel = UI:AddChild(nil); M.AddComponent(panel, 'UIPanel')
+  local panel = UI:AddChild(nil); M.AddComponent(panel, 'UIPanel'); M.SetGameObjectLayer(panel, 5)
   local button = UI:AddChild(panel); M.AddComponent(button, 'UIButton')
   local labelGo = UI:AddChild(panel); local label = M.TryGetComponent(labelGo, 'UILabel')
   print('unknown', (pcall(M.AddComponent, panel, 'NoSuchComponent')))
@@ -68,7 +74,7 @@ end
 			Assert.Null(GameObject.Find("UI Root/UIUpdateView(Clone)"));
 
 			Assert.True(Harness.RunUntil(() => logs.Contains("label done Hello") && logs.Contains("tween done\ttrue\t-20") && logs.Contains("bar awake\ttrue"), 5));
-			Assert.NotNull(GameObject.Find("New Game Object/Bar"));
+			Assert.Equal(5, GameObject.Find("New Game Object/Bar/Label").layer);
 			Assert.Contains("ping:0.400", Engine.GuiLabels);
 			Player.Command("click New Game Object/New Game Object");
 			Harness.Frames(1);
@@ -264,6 +270,26 @@ end
 			Assert.Same(Camera.main.gameObject, LayerManager.Instance.SoundRoot);
 			Camera.main.transform.position = new Vector3(1, 2, 3);
 			Assert.Equal(new Vector3(1, 2, 3), LayerManager.Instance.cutCamera.transform.position);
+		}
+
+		/// <summary>CSToLuaInterManager.RevertPosition shows the content from its pivot: here its left edge, centred.</summary>
+		[Fact]
+		public void RevertPositionShowsTheContentFromItsPivot()
+		{
+			Harness.NewRun();
+			GameObject view = new GameObject("View");
+			var panel = view.AddComponent<UIPanel>();
+			panel.clipping = UIDrawCall.Clipping.SoftClip;
+			panel.baseClipRegion = new Vector4(0, 0, 200, 100);
+			var scroll = view.AddComponent<UIScrollView>();
+			scroll.contentPivot = UIWidget.Pivot.Left;
+			UITexture content = Widget(view, 0);
+			content.width = 600;
+			content.height = 300;
+			scroll.SetDragAmount(1, 1, false);
+			CSToLuaInterManager.RevertPosition(scroll);
+			Assert.Equal(new Vector2(-200, 0), panel.clipOffset);
+			Assert.Equal(new Vector3(200, 0, 0), view.transform.localPosition);
 		}
 
 		/// <summary>SynchroEffect, ScrollingScript and NxEffectReset over the frame loop.</summary>
