@@ -42,7 +42,7 @@ public class UICamera : MonoBehaviour
     public bool useKeyboard = true;
     public bool useController = true;
     public bool autoHideCursor = true;
-    public float touchDragThreshold = 40f;
+    const float touchDragThreshold = 40f; // pixels, NGUI's default for touches
 
     readonly Dictionary<int, Vector2> mPressed = new Dictionary<int, Vector2>();
     readonly HashSet<int> mDragging = new HashSet<int>();
