@@ -18,6 +18,8 @@ namespace Game.Tests
 		public static string NewRun(string data = null, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
 		{
 			Engine.Reset();
+			// A quit in an earlier test leaves the flag set that a new process starts without.
+			ApplicationStart.bQuitApp = false;
 			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, "persistent", "luabytes"));
 			Player.Configure(data ?? Path.Combine(Repo, "Assets"), Path.Combine(dir, "persistent"), Path.Combine(dir, "prefs.txt"), platform.ToString());
