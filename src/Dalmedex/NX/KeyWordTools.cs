@@ -18,7 +18,7 @@ namespace Dalmedex.NX
         public static KeyWordTools Instance { get { return _instance; } }
         public KeyWordTreeB keyTreeB = null;
         //特殊符号
-        const string sym = " /\\!@#$%^&*￥…（）！()-=_+—~·`';:,<>?？，。：；、'‘’“”【】[]{}|\"";
+        const string sym = " /\\!@#$%^&*￥…（）！()-=_+—~·`';:,.<>?？，。：；、'‘’“”【】[]{}|\"";
 
         /// <summary>
         /// Checks only from the first character: true when a banned word starts at index 0 of the
