@@ -169,6 +169,8 @@ namespace Game.Tests
 				}
 				Assert.Equal(new[] { 1, 3, 5 }, seen);
 				Assert.Equal(new[] { "101", "10 first -1", "11 3000 -5", "12 7 True", "13" }, got);
+				// The client disconnects first: the peer closing at the same time would race it.
+				net.Disconnect();
 				peer.Close();
 			}
 			finally
