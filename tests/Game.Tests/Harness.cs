@@ -1,9 +1,13 @@
-// Test helpers: the engine stand-in's settings in fresh folders, the scene of player/, frames run
-// until a condition holds, and the player started as a process.
+// Test helpers: the engine stand-in's settings in fresh folders, frames run until a condition
+// holds, and the stand-in servers on free loopback ports.
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text;
+using System.IO.Compression;
+using System.Net;
+using System.Reflection;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +24,13 @@ namespace Game.Tests
 			Engine.Reset();
 			// A quit in an earlier test leaves the flag set that a new process starts without.
 			ApplicationStart.bQuitApp = false;
+			// Each start subscribes the one error reporter to the log again (ClientErrorProxy); a new
+			// process starts with no subscription.
+			var handlers = (Delegate)typeof(Application).GetField("logMessageReceived", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			foreach (Delegate handler in handlers == null ? new Delegate[0] : handlers.GetInvocationList())
+			{
+				if (handler.Target is Dalmedex.NX.ClientErrorManager) Application.logMessageReceived -= (Application.LogCallback)handler;
+			}
 			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, "persistent", "luabytes"));
 			Player.Configure(data ?? Path.Combine(Repo, "Assets"), Path.Combine(dir, "persistent"), Path.Combine(dir, "prefs.txt"), platform.ToString());
@@ -43,7 +54,7 @@ namespace Game.Tests
 					return false;
 				}
 				Engine.RunFrame();
-				System.Threading.Thread.Sleep(5);
+				Thread.Sleep(5);
 			}
 			return true;
 		}
@@ -53,47 +64,46 @@ namespace Game.Tests
 			for (int i = 0; i < count; i++)
 			{
 				Engine.RunFrame();
-				System.Threading.Thread.Sleep(5);
+				Thread.Sleep(5);
 			}
 		}
 
-		/// <summary>Starts player/ as a process with the given arguments and standard input; returns what it printed.</summary>
-		public static string RunPlayer(string args, string input, int timeoutSeconds = 60, string httpProxy = null)
+		public static int FreePort()
 		{
-			var info = new ProcessStartInfo("mono", "\"" + typeof(Player).Assembly.Location + "\" " + args)
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
+		/// <summary>Starts the stand-in server stubs/NAME with its arguments and returns once it listens; what it prints next goes to onLine.</summary>
+		public static Process StartServer(string name, string args, Action<string> onLine = null)
+		{
+			string exe = Path.Combine(Repo, "stubs", name, "bin", "Debug", "net48", name + ".exe");
+			Process server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true });
+			var listening = new ManualResetEventSlim(); // set by its first line, "NAME on 127.0.0.1:PORT ..."
+			server.OutputDataReceived += (s, e) =>
 			{
-				UseShellExecute = false,
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
+				if (e.Data != null && listening.IsSet && onLine != null) onLine(e.Data);
+				listening.Set();
 			};
-			info.EnvironmentVariables["http_proxy"] = httpProxy ?? "";
-			var output = new StringBuilder();
-			using (Process p = Process.Start(info))
-			{
-				p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-				p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-				p.BeginOutputReadLine();
-				p.BeginErrorReadLine();
-				foreach (string line in input.Split('\n'))
-				{
-					if (line.StartsWith("sleep "))
-					{
-						System.Threading.Thread.Sleep((int)(double.Parse(line.Substring(6)) * 1000));
-					}
-					else if (line.Length > 0)
-					{
-						p.StandardInput.WriteLine(line);
-					}
-				}
-				p.StandardInput.Close();
-				if (!p.WaitForExit(timeoutSeconds * 1000))
-				{
-					p.Kill();
-				}
-				p.WaitForExit();
-			}
-			lock (output) return output.ToString();
+			server.BeginOutputReadLine();
+			if (!listening.Wait(20000)) throw new TimeoutException(name + " did not start");
+			return server;
+		}
+
+		/// <summary>zlib data (header, deflate, Adler-32) as the servers send it.</summary>
+		public static byte[] Zlib(byte[] data)
+		{
+			var ms = new MemoryStream();
+			ms.WriteByte(0x78);
+			ms.WriteByte(0x9C);
+			using (var deflate = new DeflateStream(ms, CompressionMode.Compress, true)) deflate.Write(data, 0, data.Length);
+			uint a = 1, b = 0;
+			foreach (byte x in data) { a = (a + x) % 65521; b = (b + a) % 65521; }
+			ms.Write(new[] { (byte)(b >> 8), (byte)b, (byte)(a >> 8), (byte)a }, 0, 4);
+			return ms.ToArray();
 		}
 
 		static string FindRepo()

@@ -15,7 +15,7 @@ namespace Game.Tests
 	/// <summary>Jobs 7 and 8: HttpMgr from Lua and the client error reports, against stubs/UpdateServer on a free loopback port.</summary>
 	public class HttpTests : IDisposable
 	{
-		readonly int port = FreePort();
+		readonly int port = Harness.FreePort();
 		readonly string www = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + "-www");
 		readonly Process server;
 		readonly List<string> logs = new List<string>();
@@ -24,9 +24,7 @@ namespace Game.Tests
 		{
 			Directory.CreateDirectory(www);
 			File.WriteAllText(Path.Combine(www, "hello.txt"), "hello from the stand-in");
-			server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Harness.Repo, "stubs/UpdateServer/bin/Debug/net48/UpdateServer.exe") + "\" " + port + " \"" + www + "\"")
-				{ UseShellExecute = false, RedirectStandardOutput = true });
-			server.StandardOutput.ReadLine(); // "UpdateServer on 127.0.0.1:PORT ...": listening
+			server = Harness.StartServer("UpdateServer", port + " \"" + www + "\"");
 			Application.logMessageReceived += Keep;
 		}
 
@@ -47,9 +45,6 @@ namespace Game.Tests
 			Harness.NewRun();
 			PlayerPrefs.SetString("strIp", "127.0.0.1");
 			PlayerPrefs.SetInt("intPhpPort", port);
-			// The manager is one per process and every registered proxy subscribes it again; a fresh
-			// player has no subscription left from the starts of earlier tests.
-			for (int i = 0; i < 20; i++) ClientErrorManager.Instance.OnDisable();
 			Harness.Script("Main", "function MainStart()\n" + mainStart + "\nprint('main started')\nend\n");
 			Player.BuildScene();
 			Assert.True(Harness.RunUntil(() => logs.Contains("main started")));
@@ -77,15 +72,6 @@ namespace Game.Tests
 		static List<LoginData> List(string key) =>
 			((ClientErrorProxy)AppFacde.Instance.RetrieveProxy(AppFacde.ClientError)).data.TryGetValue(key, out List<LoginData> list) ? list : new List<LoginData>();
 
-		static int FreePort()
-		{
-			var l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int p = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return p;
-		}
-
 		/// <summary>Job 7: HttpMgr.Get/Post from Lua call back (true, body), and (false, nil) on a 404 and on a refused port.</summary>
 		[Fact]
 		public void HttpMgrGetAndPostFromLuaCallBack()
@@ -94,7 +80,7 @@ namespace Game.Tests
 			Start("faceRoledata = {}\nlocal H = Dalmedex.NX.HttpMgr\n" +
 				"local function keep(name) return function(ok, body) print(name .. ':' .. tostring(ok) .. ':' .. tostring(body)) end end\n" +
 				"H.Get('" + url + "hello.txt', keep('get'))\nH.Post('" + url + "echo.php', 'a=1&b=中文', keep('post'))\n" +
-				"H.Get('" + url + "missing.txt', keep('404'))\nH.Get('http://127.0.0.1:" + FreePort() + "/x', keep('refused'))");
+				"H.Get('" + url + "missing.txt', keep('404'))\nH.Get('http://127.0.0.1:" + Harness.FreePort() + "/x', keep('refused'))");
 			string[] expected = { "get:true:hello from the stand-in", "post:true:a=1&b=中文", "404:false:nil", "refused:false:nil" };
 			Assert.True(Harness.RunUntil(() => expected.All(logs.Contains)), string.Join("\n", logs));
 			Assert.Contains("a=1&b=中文", Posted());

@@ -20,8 +20,8 @@ namespace Game.Tests
 		[Fact]
 		public void ScriptTalksToGameServerThroughTheFrameLoop()
 		{
-			int port = FreePort();
-			Process server = StartGameServer(port);
+			int port = Harness.FreePort();
+			Process server = Harness.StartServer("GameServer", port.ToString());
 			Harness.NewRun();
 			Harness.Script("Main", "local net, t\nfunction GetNet() return net end\n" +
 				"function MainStart()\n t = 0\n net = Dalmedex.NX.GameNetWork.New()\n" +
@@ -70,7 +70,7 @@ namespace Game.Tests
 			net.onSocketMessage = (cmd, buffer) => got.Add(cmd + " " + buffer.ReadString() + " " + buffer.ReadString());
 			try
 			{
-				net.ConnectGame("127.0.0.1", FreePort());
+				net.ConnectGame("127.0.0.1", Harness.FreePort());
 				Pump(net, () => got.Count == 1);
 				Assert.StartsWith("102 game System.Net.Sockets.SocketException", got[0]);
 				net.SendMessage(5);
@@ -152,7 +152,7 @@ namespace Game.Tests
 				byte[] first = Frame(10, writer.ToArray(), false);
 				writer.WriteString(new string('z', 3000));
 				writer.WriteLong(-5);
-				byte[] zipped = Frame(11, Zlib(writer.ToArray()), true);
+				byte[] zipped = Frame(11, Harness.Zlib(writer.ToArray()), true);
 				writer.WriteByteArr(Enumerable.Repeat((byte)7, 80).ToArray());
 				writer.WriteBoolean(true);
 				byte[] plain = Frame(12, writer.ToArray(), false);
@@ -223,33 +223,5 @@ namespace Game.Tests
 			return new[] { (byte)(total >> 24), (byte)(total >> 16), (byte)(total >> 8), (byte)total, (byte)(cmd >> 8), (byte)cmd, (byte)(zip ? 1 : 0) }.Concat(body).ToArray();
 		}
 
-		static byte[] Zlib(byte[] data)
-		{
-			var ms = new MemoryStream();
-			ms.WriteByte(0x78);
-			ms.WriteByte(0x9C);
-			using (var deflate = new DeflateStream(ms, CompressionMode.Compress, true)) deflate.Write(data, 0, data.Length);
-			uint a = 1, b = 0;
-			foreach (byte x in data) { a = (a + x) % 65521; b = (b + a) % 65521; }
-			ms.Write(new[] { (byte)(b >> 8), (byte)b, (byte)(a >> 8), (byte)a }, 0, 4);
-			return ms.ToArray();
-		}
-
-		static int FreePort()
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
-		}
-
-		static Process StartGameServer(int port)
-		{
-			string exe = Path.Combine(Harness.Repo, "stubs", "GameServer", "bin", "Debug", "net48", "GameServer.exe");
-			Process server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-			server.StandardOutput.ReadLine(); // "GameServer on ..." once it listens
-			return server;
-		}
 	}
 }

@@ -51,25 +51,17 @@ namespace Game.Tests
 			Bundle(Path.Combine(stream, "assetlist"), "assetlist.bytes", AssetList("100", "100", OldRes, OldMain));
 			foreach (var f in OldRes) Write(Path.Combine(stream, f.Key), f.Value);
 
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
+			port = Harness.FreePort();
 			Write(Path.Combine(served, "white.php"), "[\"" + SystemInfo.deviceUniqueIdentifier + "\"]");
 			string cdn = "127.0.0.1:" + port;
 			Write(Path.Combine(served, "cdn.php"), "{\"cdn_domain\":\"" + cdn + "\",\"pre_cdn_domain\":\"\",\"apk_url\":[\"http://" + cdn +
 				"/apk/game.apk\"],\"pre_apk_url\":[\"http://" + cdn + "/apk/game.apk\"]}");
 			Serve("1.0:101:101", AssetList("101", "101", NewRes, NewMain));
 			foreach (var f in NewRes) Write(Path.Combine(served, "Android", f.Key), f.Value);
-			Write(Path.Combine(served, "Android", "luabytes", "Main"), Zlib(NewMain));
-			Write(Path.Combine(served, "Android", "luabytes", "Tip"), Zlib(Tip));
+			Write(Path.Combine(served, "Android", "luabytes", "Main"), Harness.Zlib(NewMain));
+			Write(Path.Combine(served, "Android", "luabytes", "Tip"), Harness.Zlib(Tip));
 
-			string exe = Path.Combine(Harness.Repo, "stubs", "UpdateServer", "bin", "Debug", "net48", "UpdateServer.exe");
-			server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + served + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-			var up = new ManualResetEventSlim();
-			server.OutputDataReceived += (s, e) => { if (e.Data != null) { lock (requests) requests.Add(e.Data); up.Set(); } };
-			server.BeginOutputReadLine();
-			Assert.True(up.Wait(10000), "update server did not start");
+			server = Harness.StartServer("UpdateServer", port + " \"" + served + "\"", line => { lock (requests) requests.Add(line); });
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
 			Application.logMessageReceived += Keep;
 		}
@@ -295,17 +287,6 @@ namespace Game.Tests
 			Write(path, m.ToArray());
 		}
 
-		static byte[] Zlib(byte[] data)
-		{
-			var m = new MemoryStream();
-			m.WriteByte(0x78);
-			m.WriteByte(0x9C);
-			using (var d = new DeflateStream(m, CompressionMode.Compress, true)) d.Write(data, 0, data.Length);
-			uint a = 1, b = 0;
-			foreach (byte x in data) { a = (a + x) % 65521; b = (b + a) % 65521; }
-			m.Write(new[] { (byte)(b >> 8), (byte)b, (byte)(a >> 8), (byte)a }, 0, 4);
-			return m.ToArray();
-		}
 
 		static void Write(string path, string text) => Write(path, Encoding.UTF8.GetBytes(text));
 
