@@ -305,7 +305,7 @@ end
 			string[] names = { "a", "b", "c", "d" };
 			sprite.gameObject.AddComponent<SynchroEffect>().SetSprite(names);
 			GameObject effect = new GameObject("Effect"), spin = NGUITools.AddChild(effect);
-			spin.AddComponent<NcRotation>().m_vRotationValue = Vector3.zero;
+			spin.AddComponent<NcRotation>();
 			effect.AddComponent<NxEffectReset>();
 			Harness.Frames(5);
 			Assert.Equal(-2 * Time.time, background.transform.position.x, 3);
