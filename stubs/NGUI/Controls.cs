@@ -10,18 +10,11 @@ public class UIButtonColor : UIWidgetContainer { }
 
 public class UIButton : UIButtonColor
 {
-    // The button whose onClick list is running.
-    public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-
-    public virtual bool isEnabled { get { return enabled; } }
 
     protected virtual void OnClick()
     {
-        if (current != null || !isEnabled) return;
-        current = this;
-        try { EventDelegate.Execute(onClick); }
-        finally { current = null; }
+        if (enabled) EventDelegate.Execute(onClick);
     }
 }
 

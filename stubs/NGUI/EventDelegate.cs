@@ -9,10 +9,7 @@ public class EventDelegate
     public bool oneShot;
     Callback mCallback;
 
-    public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
-
-    public bool isValid { get { return mCallback != null; } }
 
     public bool Execute()
     {
@@ -21,12 +18,11 @@ public class EventDelegate
         return true;
     }
 
-    // Two entries are equal when they hold the same callback; a Callback compares with the one held.
+    // A Callback compares with the one held.
     public override bool Equals(object obj)
     {
         if (obj is Callback c) return mCallback != null && mCallback.Equals(c);
-        EventDelegate d = obj as EventDelegate;
-        return ReferenceEquals(d, this) || d != null && mCallback != null && mCallback.Equals(d.mCallback);
+        return ReferenceEquals(obj, this);
     }
 
     public override int GetHashCode() { return mCallback == null ? 0 : mCallback.GetHashCode(); }
@@ -45,15 +41,6 @@ public class EventDelegate
         }
     }
 
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return null;
-        EventDelegate d = new EventDelegate(callback);
-        list.Clear();
-        list.Add(d);
-        return d;
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     // A callback already in the list is not added twice; the existing entry is returned.
@@ -65,22 +52,5 @@ public class EventDelegate
         EventDelegate n = new EventDelegate(callback) { oneShot = oneShot };
         list.Add(n);
         return n;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate d in list)
-            if (d != null && d.Equals(ev)) return;
-        list.Add(new EventDelegate(ev.mCallback) { oneShot = ev.oneShot });
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        int i = list.FindIndex(d => d != null && d.Equals(callback));
-        if (i < 0) return false;
-        list.RemoveAt(i);
-        return true;
     }
 }

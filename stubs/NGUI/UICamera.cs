@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UICamera (its settings, static event delegates and delegate types, and touch
-// input: there are no colliders to hit, so its events name the camera's own object) and UIEventListener (per-object delegates run by the NGUI event
-// messages, e.g. OnClick sent with SendMessage).
+// input: there are no colliders to hit, so its events name the camera's own object) and
+// UIEventListener (only its delegate types are named).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,7 +29,6 @@ public class UICamera : MonoBehaviour
     public delegate int GetTouchCountCallback();
     public delegate Touch GetTouchCallback(int index);
 
-    public static VoidDelegate onClick;
     public static VoidDelegate onDragStart;
     public static VoidDelegate onDragEnd;
     public static BoolDelegate onPress;
@@ -85,31 +84,4 @@ public class UIEventListener : MonoBehaviour
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
     public delegate void ObjectDelegate(GameObject go, GameObject obj);
     public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
-
-    public object parameter;
-    public VoidDelegate onClick, onDoubleClick, onDragStart, onDragEnd;
-    public BoolDelegate onHover, onPress, onSelect;
-    public FloatDelegate onScroll;
-    public VectorDelegate onDrag;
-    public ObjectDelegate onDrop;
-    public KeyCodeDelegate onKey;
-
-    void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-    void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
-    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
-    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
-    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
-    void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
-    void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
-
-    public static UIEventListener Get(GameObject go)
-    {
-        UIEventListener l = go.GetComponent<UIEventListener>();
-        if (l == null) l = go.AddComponent<UIEventListener>();
-        return l;
-    }
 }

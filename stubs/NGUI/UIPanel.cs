@@ -8,7 +8,6 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-    public enum RenderQueue { Automatic, StartAt, Explicit }
     public delegate void OnGeometryUpdated();
     public delegate void OnClippingMoved(UIPanel panel);
     public delegate Material OnCreateMaterial(UIWidget widget, Material mat);
@@ -17,12 +16,8 @@ public class UIPanel : UIRect
     static int mUpdateFrame = -1;
 
     public int depth;
-    public int sortingOrder;
-    public RenderQueue renderQueue = RenderQueue.Automatic;
-    public int startingRenderQueue = 3000;
     public bool widgetsAreStatic;
     public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
-    public Vector2 clipSoftness = new Vector2(4f, 4f);
     public OnClippingMoved onClipMove;
     [System.NonSerialized] public List<UIDrawCall> drawCalls = new List<UIDrawCall>();
     Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
@@ -85,16 +80,7 @@ public class UIPanel : UIRect
         foreach (UIPanel p in list.OrderBy(p => p.depth).ToList())
         {
             p.FillDrawCalls();
-            int n = p.drawCalls.Count;
-            if (p.renderQueue == RenderQueue.Automatic) { p.startingRenderQueue = rq; rq += n; }
-            else if (n > 0) rq = Mathf.Max(rq, p.startingRenderQueue + (p.renderQueue == RenderQueue.StartAt ? n : 1));
-            for (int i = 0; i < n; i++)
-            {
-                UIDrawCall dc = p.drawCalls[i];
-                dc.renderQueue = p.renderQueue == RenderQueue.Explicit ? p.startingRenderQueue : p.startingRenderQueue + i;
-                dc.sortingOrder = p.sortingOrder;
-                dc.clipping = p.clipping;
-            }
+            foreach (UIDrawCall dc in p.drawCalls) dc.renderQueue = rq++;
         }
     }
 
@@ -133,20 +119,15 @@ public class UIDrawCall : MonoBehaviour
     public delegate void OnRenderCallback(Material mat);
     public delegate void OnCreateDrawCall(UIDrawCall dc, MeshFilter filter, MeshRenderer ren);
 
-    [System.NonSerialized] public UIPanel panel;
     public int renderQueue;
-    public int sortingOrder;
     public Material baseMaterial;
     public Texture mainTexture;
-    public Clipping clipping;
 
     internal static UIDrawCall Create(UIPanel p)
     {
         GameObject go = new GameObject("_UIDrawCall [" + p.name + "]");
         go.layer = p.gameObject.layer;
-        UIDrawCall dc = go.AddComponent<UIDrawCall>();
-        dc.panel = p;
-        return dc;
+        return go.AddComponent<UIDrawCall>();
     }
 }
 

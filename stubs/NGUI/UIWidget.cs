@@ -1,4 +1,4 @@
-// Stand-in for NGUI's widgets: UIRect (root lookup), UIWidget (depth, color/alpha, size, pivot, its
+// Stand-in for NGUI's widgets: UIRect (root lookup), UIWidget (depth, size, pivot, its
 // panel and draw call), UIBasicSprite/UISprite (spriteName, fillAmount), UITexture (mainTexture,
 // material, shader) and UILabel (text). No geometry is built; a panel groups its widgets into draw calls.
 using System.Collections.Generic;
@@ -22,18 +22,11 @@ public class UIWidget : UIRect
     public int width = 100;
     public int height = 100;
     public Pivot pivot = Pivot.Center;
-    public Color color = Color.white;
     // Set by the panel each frame: the draw call this widget is drawn in (null when it draws nothing).
     [System.NonSerialized] public UIDrawCall drawCall;
     internal UIPanel mPanel;
 
-    public float alpha { get { return color.a; } set { color.a = value; } }
-
-    public UIPanel panel
-    {
-        get { if (mPanel == null) mPanel = UIPanel.Find(transform); return mPanel; }
-        set { mPanel = value; }
-    }
+    public UIPanel panel { get { if (mPanel == null) mPanel = UIPanel.Find(transform); return mPanel; } }
 
     // A widget draws when it has a material or a texture; widgets sharing both share a draw call.
     public virtual Material material { get { return null; } set { } }
