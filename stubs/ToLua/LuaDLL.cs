@@ -14,7 +14,7 @@ namespace LuaInterface
 
     public enum LuaTypes { LUA_TNONE = -1, LUA_TNIL, LUA_TBOOLEAN, LUA_TLIGHTUSERDATA, LUA_TNUMBER, LUA_TSTRING, LUA_TTABLE, LUA_TFUNCTION, LUA_TUSERDATA, LUA_TTHREAD }
 
-    public enum LuaGCOptions { LUA_GCSTOP = 0, LUA_GCRESTART = 1, LUA_GCCOLLECT = 2, LUA_GCCOUNT = 3, LUA_GCCOUNTB = 4, LUA_GCSTEP = 5 }
+    public enum LuaGCOptions { LUA_GCCOLLECT = 2 }
 
     public static class LuaIndexes
     {
@@ -76,7 +76,6 @@ namespace LuaInterface
         public static void lua_remove(IntPtr L, int idx) { lua_rotate(L, idx, -1); lua_pop(L, 1); }
         public static void lua_replace(IntPtr L, int idx) { lua_copy(L, -1, idx); lua_pop(L, 1); }
         public static void lua_newtable(IntPtr L) { lua_createtable(L, 0, 0); }
-        public static bool lua_isnil(IntPtr L, int idx) { return lua_type(L, idx) <= LuaTypes.LUA_TNIL; }
         public static double lua_tonumber(IntPtr L, int idx) { return lua_tonumberx(L, idx, IntPtr.Zero); }
         public static long lua_tointeger(IntPtr L, int idx) { return lua_tointegerx(L, idx, IntPtr.Zero); }
         public static void lua_pushboolean(IntPtr L, bool b) { pushboolean(L, b ? 1 : 0); }

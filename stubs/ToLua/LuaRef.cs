@@ -6,7 +6,7 @@ namespace LuaInterface
 {
     public class LuaException : Exception
     {
-        public LuaException(string msg, Exception e = null, int skip = 1) : base(msg, e) { }
+        public LuaException(string msg) : base(msg) { }
     }
 
     public abstract class LuaBaseRef : IDisposable
@@ -44,21 +44,12 @@ namespace LuaInterface
         public void Call(params object[] args) { Invoke(args, false); }
         public void Call<T1>(T1 arg1) { Invoke(new object[] { arg1 }, false); }
         public void Call<T1, T2>(T1 arg1, T2 arg2) { Invoke(new object[] { arg1, arg2 }, false); }
-        public R Invoke<R>() { return Result<R>(Invoke(null, true)); }
-        public R Invoke<T1, R>(T1 arg1) { return Result<R>(Invoke(new object[] { arg1 }, true)); }
         public object[] LazyCall(params object[] args) { return Invoke(args, true); }
 
         object[] Invoke(object[] args, bool results)
         {
             CheckAlive();
             return luaState.Call(luaState.BeginCall(reference), args, results);
-        }
-
-        static R Result<R>(object[] r)
-        {
-            object o = r.Length > 0 ? r[0] : null;
-            if (o == null) return default(R);
-            return o is R v ? v : (R)Convert.ChangeType(o, typeof(R));
         }
     }
 

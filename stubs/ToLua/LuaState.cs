@@ -84,11 +84,6 @@ table.insert(package.searchers, 2, function(name)
   if err then error(err, 0) end
   return f
 end)
-dofile = function(name)
-  local f, err = load(name)
-  if type(f) ~= 'function' then error(err or f, 2) end
-  return f()
-end
 _G.typeof = typeof
 return newclass, setmetatable({}, { __mode = 'v' }), debug.traceback,
   function(t, k) return t[k] end, function(t, k, v) t[k] = v end";
@@ -268,15 +263,7 @@ return newclass, setmetatable({}, { __mode = 'v' }), debug.traceback,
         public void BeginClass(Type t, Type baseType, string name = null)
         {
             BeginScope();
-            name = name ?? t.Name;
-            if (!metas.ContainsKey(t))
-            {
-                // A module table made earlier under this name (BeginModule("NxTweener")) becomes the class table.
-                LuaDLL.lua_pushstring(L, name);
-                if (LuaDLL.lua_rawget(L, -2) == LuaTypes.LUA_TTABLE && !tableTypes.ContainsKey(LuaDLL.lua_topointer(L, -1))) NewClass(t);
-                else LuaDLL.lua_pop(L, 1);
-            }
-            LuaDLL.lua_pushstring(L, name);
+            LuaDLL.lua_pushstring(L, name ?? t.Name);
             LuaDLL.lua_getref(L, MetaRef(t));
             LuaDLL.lua_rawset(L, -3);
             LuaDLL.lua_getref(L, MetaRef(t));

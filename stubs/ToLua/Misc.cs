@@ -25,11 +25,7 @@ namespace LuaInterface
         public bool beZip = false;
         protected Dictionary<string, AssetBundle> zipMap = new Dictionary<string, AssetBundle>();
 
-        public static LuaFileUtils Instance
-        {
-            get { return instance ?? (instance = new LuaFileUtils()); }
-            protected set { instance = value; }
-        }
+        public static LuaFileUtils Instance { get { return instance ?? (instance = new LuaFileUtils()); } }
 
         public virtual byte[] ReadFile(string fileName)
         {

@@ -46,7 +46,7 @@ namespace LuaInterface
 
         public static object[] ToParamsObject(IntPtr L, int pos, int count)
         {
-            object[] list = new object[Math.Max(count, 0)];
+            object[] list = new object[count];
             for (int i = 0; i < list.Length; i++) list[i] = ToVarObject(L, pos + i);
             return list;
         }
@@ -140,7 +140,7 @@ namespace LuaInterface
 
     public static class StackTraits<T>
     {
-        public static Action<IntPtr, T> Push = (L, value) => ToLua.Push(L, value);
+        public static Action<IntPtr, T> Push;
     }
 
     public static class TypeChecker
