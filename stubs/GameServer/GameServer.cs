@@ -45,7 +45,7 @@ static class GameServer
                 {
                     int length = head[0] << 8 | head[1];
                     ushort cmd = (ushort)(head[2] << 8 | head[3]);
-                    byte[] body = new byte[Math.Max(0, length - 4)];
+                    byte[] body = new byte[length - 4];
                     if (!ReadFull(s, body)) break;
                     bool zip = body.Length >= 64;
                     byte[] payload = zip ? Compress(body) : body;

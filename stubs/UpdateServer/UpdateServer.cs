@@ -76,7 +76,7 @@ static class UpdateServer
         string path = target;
         int scheme = path.IndexOf("://");
         if (scheme >= 0) { int slash = path.IndexOf('/', scheme + 3); path = slash < 0 ? "/" : path.Substring(slash); }
-        int q = path.IndexOfAny(new[] { '?', '#' });
+        int q = path.IndexOf('?');
         if (q >= 0) path = path.Substring(0, q);
         path = Uri.UnescapeDataString(path);
 

@@ -10,7 +10,7 @@ namespace ComponentAce.Compression.Libs.zlib
         // Bytes after the end of the deflate stream (the trailer, any padding) are ignored.
         public static byte[] DecompressBytes(byte[] data)
         {
-            if (data == null || data.Length < 2 || (data[0] & 0x0F) != 8 || ((data[0] << 8) | data[1]) % 31 != 0)
+            if (data.Length < 2 || (data[0] & 0x0F) != 8 || ((data[0] << 8) | data[1]) % 31 != 0)
                 throw new InvalidDataException("not zlib data");
             using (var input = new MemoryStream(data, 2, data.Length - 2))
             using (var inflate = new DeflateStream(input, CompressionMode.Decompress))
