@@ -16,7 +16,9 @@ namespace Game.Tests
 {
 	public class NetworkTests
 	{
-		/// <summary>Job 6: a script connects to the stand-in game server, sends two commands and reads the echoes; quit leaves no socket thread.</summary>
+		/// <summary>Job 6: a script connects to the stand-in game server, sends two commands and reads the echoes; the program's
+		/// quit reaches the script's MainOnApplicationQuit, whose Disconnect ends its receive thread, and GameNetWork.Clear
+		/// ends the singleton's.</summary>
 		[Fact]
 		public void ScriptTalksToGameServerThroughTheFrameLoop()
 		{
@@ -42,10 +44,15 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => logs.Contains("echo 2 hello -7 1234567890123 80")));
 				Assert.Equal(new[] { "status 101 game Sus", "echo 1", "echo 2 hello -7 1234567890123 80" }, logs.Where(l => l.StartsWith("status") || l.StartsWith("echo")));
 
+				// The script's own GameNetWork disconnects in MainOnApplicationQuit, which the program's teardown calls.
 				Thread receive = ReceiveThread((GameNetWork)LuaManager.Instance.LazyCall("GetNet")[0]);
-				Assert.True(receive.IsAlive);
+				GameNetWork single = Singleton<GameNetWork>.Instance;
+				single.ConnectGame("127.0.0.1", port);
+				Assert.True(Harness.RunUntil(() => single.bConnected));
+				Thread singleReceive = ReceiveThread(single);
+				Assert.True(receive.IsAlive && singleReceive.IsAlive);
 				Engine.Quit();
-				Assert.True(receive.Join(2000));
+				Assert.True(receive.Join(2000) && singleReceive.Join(2000));
 			}
 			finally
 			{
@@ -160,14 +167,17 @@ namespace Game.Tests
 
 				// A part of a header, then the rest of frame 10 with all of 11 and half of 12, then the rest.
 				int[] cuts = { 0, 3, first.Length + zipped.Length + plain.Length / 2, stream.Length };
+				int[] counts = { 1, 3, 5 };
 				var seen = new List<int>();
 				for (int i = 1; i < cuts.Length; i++)
 				{
 					peer.Send(stream, cuts[i - 1], cuts[i] - cuts[i - 1], SocketFlags.None);
-					Pump(net, () => false, 0.3);
+					Pump(net, () => got.Count >= counts[i - 1]);
+					// A little longer, so a frame delivered twice would show.
+					Pump(net, () => false, 0.2);
 					seen.Add(got.Count);
 				}
-				Assert.Equal(new[] { 1, 3, 5 }, seen);
+				Assert.Equal(counts, seen);
 				Assert.Equal(new[] { "101", "10 first -1", "11 3000 -5", "12 7 True", "13" }, got);
 				// The client disconnects first: the peer closing at the same time would race it.
 				net.Disconnect();

@@ -51,6 +51,15 @@ namespace Dalmedex.NX
         [LuaInterface.NoToLuaAttribute]
         public void Clear()
         {
+            if (m_gameSocket != null)
+            {
+                m_gameSocket.DoDisconnect();
+                m_gameSocket = null;
+            }
+            m_listMeassge.Clear();
+            m_protoHandlers.Clear();
+            m_listGameCProtoCache.Clear();
+            onSocketMessage = null;
         }
 
         public void ConnectGame(string ip, int port)
