@@ -18,7 +18,6 @@ public class Dalmedex_NX_ByteReaderWrap
 		L.RegFunction("ReadInt", new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.ReadInt));
 		L.RegFunction("ReadUInt", new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.ReadUInt));
 		L.RegFunction("ReadLong", new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.ReadLong));
-		L.RegFunction("ReadULong", new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.ReadULong));
 		L.RegFunction("ReadString", new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.ReadString));
 		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
 		L.RegVar("intReadIndex", new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.get_intReadIndex), new LuaCSFunction(Dalmedex_NX_ByteReaderWrap.set_intReadIndex));
@@ -92,13 +91,6 @@ public class Dalmedex_NX_ByteReaderWrap
 	static int ReadLong(IntPtr L)
 	{
 		try { LuaDLL.tolua_pushint64(L, Self(L).ReadLong()); return 1; }
-		catch (Exception e) { return LuaDLL.toluaL_exception(L, e); }
-	}
-
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int ReadULong(IntPtr L)
-	{
-		try { LuaDLL.lua_pushnumber(L, Self(L).ReadULong()); return 1; }
 		catch (Exception e) { return LuaDLL.toluaL_exception(L, e); }
 	}
 
