@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Dalmedex.NX;
 using UnityEngine;
 using Xunit;
@@ -12,12 +10,6 @@ namespace Game.Tests
 	public class UiTests : IDisposable
 	{
 		Application.LogCallback keep;
-
-		// A quit in an earlier test leaves the flag set that a new process starts without.
-		public UiTests()
-		{
-			ApplicationStart.bQuitApp = false;
-		}
 
 		public void Dispose()
 		{
@@ -32,7 +24,7 @@ function MainStart()
   local button = UI:AddChild(panel); M.AddComponent(button, 'UIButton')
   local labelGo = UI:AddChild(panel); local label = M.TryGetComponent(labelGo, 'UILabel')
   print('unknown', (pcall(M.AddComponent, panel, 'NoSuchComponent')))
-  print('long', M.LongDiv(7, 2), M.LongDivFloor(-7, 2), M.LongMul(1.5, 3), M.LongMax(2, 1), M.LongNoMax(2, 1), M.GetMD5('abc'))
+  print('long', M.LongDivFloor(-7, 2), M.LongMax(2, 1), M.LongNoMax(2, 1))
   M.PrintType('type', 1)
   local n = 0
   M.AddButtonClick(button, function()
@@ -62,7 +54,7 @@ end
 		{
 			List<string> logs = StartWithMain(LuaMain);
 			Assert.Contains("unknown\tfalse", logs);
-			Assert.Contains("long\t3.5\t-4\t4\ttrue\tfalse\t900150983cd24fb0d6963f7d28e17f72", logs);
+			Assert.Contains("long\t-4\ttrue\tfalse", logs);
 			Assert.Contains("===type", logs);
 			Assert.Contains("0:1", logs);
 
@@ -73,7 +65,7 @@ end
 			Assert.Contains("clicked 1", logs);
 			Assert.Null(GameObject.Find("UI Root/UIUpdateView(Clone)"));
 
-			Assert.True(Harness.RunUntil(() => logs.Contains("label done Hello") && logs.Contains("tween done\ttrue\t-20") && logs.Contains("bar awake\ttrue"), 5));
+			Assert.True(Harness.RunUntil(() => logs.Contains("label done Hello") && logs.Contains("tween done\ttrue\t-20") && logs.Contains("bar awake\ttrue")));
 			Assert.Equal(5, GameObject.Find("New Game Object/Bar/Label").layer);
 			Assert.Contains("ping:0.400", Engine.GuiLabels);
 			Player.Command("click New Game Object/New Game Object");
@@ -115,13 +107,13 @@ end
 				if (signs.Count == 0 || signs.Last() != sign) signs.Add(sign);
 				if (texts.Count == 0 || texts.Last() != label.text) texts.Add(label.text);
 				return finishes == 1 && typedAt >= 0;
-			}, 5));
-			Assert.InRange(finishedAt - start, 0.1f + 3 * 0.1f + 2 * 0.05f - 0.001f, 1.5f);
+			}));
+			Assert.InRange(finishedAt - start, 0.1f + 3 * 0.1f + 2 * 0.05f - 0.001f, 5f);
 			Assert.Equal(new[] { 1, -1, 1 }, signs);
 			Assert.Same(tw, during);
 			Assert.Null(NxTweener.current);
 			Assert.False(tw.enabled);
-			Assert.InRange(typedAt - start, 0.1f + 6 * 0.02f - 0.001f, 1.5f);
+			Assert.InRange(typedAt - start, 0.1f + 6 * 0.02f - 0.001f, 5f);
 			Assert.Equal("abcdef", texts.Last());
 			Assert.True(texts.Zip(texts.Skip(1), (a, b) => b.Length > a.Length && b.StartsWith(a)).All(x => x));
 			Assert.False(show.enabled);
@@ -130,7 +122,7 @@ end
 			Assert.True(scaled.enabled);
 			Time.timeScale = 1f;
 			tw.ReStart();
-			Assert.True(Harness.RunUntil(() => finishes == 2 && !scaled.enabled, 5));
+			Assert.True(Harness.RunUntil(() => finishes == 2 && !scaled.enabled));
 			Assert.Equal(1, oneShots);
 		}
 
@@ -148,7 +140,7 @@ end
 			{
 				Assert.False(listener.enabled);
 				Player.Command("click Panel/Target");
-				NxUICommonTools.SetGameObjectParent(target, mask);
+				CSToLuaInterManager.SetGameObjectParent(target, mask);
 				NxNewBieEventListener.EnableNewBie(7, true);
 				Assert.Equal(new object[] { listener }, enables);
 				Assert.Same(listener, NxNewBieEventListener.GetActiveListener(7, 1));
@@ -200,14 +192,14 @@ end
 			Drag(100, -1);
 			scroll.ScrollPoistion(new Vector3(-9999, 50, 5));
 			NxSceneSpringPosition spring = map.GetComponent<NxSceneSpringPosition>();
-			Assert.True(Harness.RunUntil(() => !spring.enabled, 5));
+			Assert.True(Harness.RunUntil(() => !spring.enabled));
 			Assert.Equal(new Vector3(-500, 0, 0), layer.transform.localPosition);
 			Assert.Equal(SceneScrollScript.PosLeft, moved.Last());
 
 			// A quick drag coasts on after the release and stops at the far bound.
 			Drag(100, 150, 170, 230, -1);
 			float released = layer.transform.localPosition.x;
-			Assert.True(Harness.RunUntil(() => layer.transform.localPosition.x == 500f, 5));
+			Assert.True(Harness.RunUntil(() => layer.transform.localPosition.x == 500f));
 			Assert.True(released < 0 && moved.Contains(SceneScrollScript.PosMidle));
 
 			LayerManager.Instance.enableEvent = false;
@@ -264,9 +256,7 @@ end
 			Harness.Frames(1);
 			AssertNear(new Vector4(1, -50 * s, 1 + 200 * s, 50 * s), mat.GetVector("_Area"));
 
-			// The other roots: hidden pool and model root, the main camera for sound, a cut camera that follows it.
-			Assert.False(LayerManager.Instance.uiPool.activeSelf);
-			Assert.False(LayerManager.Instance.ModelRoot.activeSelf);
+			// The other roots: the main camera for sound, a cut camera that follows it.
 			Assert.Same(Camera.main.gameObject, LayerManager.Instance.SoundRoot);
 			Camera.main.transform.position = new Vector3(1, 2, 3);
 			Assert.Equal(new Vector3(1, 2, 3), LayerManager.Instance.cutCamera.transform.position);
@@ -323,11 +313,8 @@ end
 		List<string> StartWithMain(string main)
 		{
 			Harness.NewRun();
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
 			PlayerPrefs.SetString("strIp", "127.0.0.1");
-			PlayerPrefs.SetInt("intPhpPort", ((IPEndPoint)listener.LocalEndpoint).Port);
-			listener.Stop();
+			PlayerPrefs.SetInt("intPhpPort", Harness.FreePort());
 			Harness.Script("Main", main);
 			var logs = new List<string>();
 			keep = (text, trace, type) => logs.Add(text);

@@ -46,7 +46,7 @@ namespace Dalmedex.NX
 		/// Moves obj under parent and into its layer; bReset puts it at the parent's origin with
 		/// scale one.
 		/// </summary>
-		public static void SetGameObjectParent(GameObject obj, GameObject parent, bool bReset = true)
+		public static void SetGameObjectParent(GameObject obj, GameObject parent, bool bReset)
 		{
 			obj.transform.parent = parent.transform;
 			SetGameObjectLayer(obj, parent.layer);
