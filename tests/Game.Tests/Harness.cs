@@ -21,8 +21,19 @@ namespace Game.Tests
 		/// <summary>Fresh data (a copy of the repo's Assets unless given), persistent and prefs paths.</summary>
 		public static string NewRun(string data = null, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
 		{
+			Restart();
+			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "persistent", "luabytes"));
+			Player.Configure(data ?? Path.Combine(Repo, "Assets"), Path.Combine(dir, "persistent"), Path.Combine(dir, "prefs.txt"), platform.ToString());
+			return dir;
+		}
+
+		/// <summary>The engine reset and the static state a new process starts without; the folders and
+		/// the prefs file (Engine.PrefsFile, which Engine.Reset keeps) stay, as for a new start of the same install.</summary>
+		public static void Restart()
+		{
 			Engine.Reset();
-			// A quit in an earlier test leaves the flag set that a new process starts without.
+			// An earlier quit leaves the flag set that a new process starts without.
 			ApplicationStart.bQuitApp = false;
 			// Each start subscribes the one error reporter to the log again (ClientErrorProxy); a new
 			// process starts with no subscription.
@@ -31,10 +42,6 @@ namespace Game.Tests
 			{
 				if (handler.Target is Dalmedex.NX.ClientErrorManager) Application.logMessageReceived -= (Application.LogCallback)handler;
 			}
-			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(dir, "persistent", "luabytes"));
-			Player.Configure(data ?? Path.Combine(Repo, "Assets"), Path.Combine(dir, "persistent"), Path.Combine(dir, "prefs.txt"), platform.ToString());
-			return dir;
 		}
 
 		/// <summary>Writes a Lua script where LuaLoader reads it on the PC start.</summary>

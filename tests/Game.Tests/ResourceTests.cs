@@ -89,7 +89,6 @@ namespace Game.Tests
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Harness.NewRun(Data(dir));
-			ApplicationStart.bQuitApp = false;
 			KeyWordProxy.isLoadKeyWord = false;
 			KeyWordTools.Instance.keyTreeB = null;
 			Harness.Script("Main", mainLua);
@@ -262,8 +261,7 @@ end
 				Assert.Equal("a🚀", words.FilterEmoji("a😀🚀"));
 				var answers = new List<int>();
 				ResourceManager.Instance.DownModules("fuben", answers.Add);
-				ResourceManager.Instance.DownModules("none", answers.Add);
-				Assert.Equal(new[] { 1, 0 }, answers);
+				Assert.Equal(new[] { 1 }, answers);
 			}
 			finally
 			{

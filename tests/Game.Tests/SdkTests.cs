@@ -17,7 +17,7 @@ namespace Game.Tests
 		void Start(string main)
 		{
 			PlayerPrefs.SetString("strIp", "127.0.0.1");
-			PlayerPrefs.SetInt("intPhpPort", 9);
+			PlayerPrefs.SetInt("intPhpPort", Harness.FreePort());
 			Harness.Script("Main", main);
 			Application.logMessageReceived += Keep;
 			JhSDKInterface.Reset();
@@ -86,10 +86,8 @@ namespace Game.Tests
 				// The next start logs in with the stored account.
 				Engine.Platform = RuntimePlatform.LinuxPlayer;
 				Engine.Quit();
-				string prefs = Engine.PrefsFile;
 				logs.Clear();
-				Engine.Reset();
-				Engine.PrefsFile = prefs;
+				Harness.Restart();
 				JhSDKInterface.Reset();
 				Player.BuildScene();
 				Assert.True(Harness.RunUntil(() => logs.Contains("main start true")));

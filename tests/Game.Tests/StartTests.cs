@@ -44,9 +44,7 @@ namespace Game.Tests
 
 				// A second start of the same install keeps the first-launch flag.
 				logs.Clear();
-				string prefs = Engine.PrefsFile;
-				Engine.Reset();
-				Engine.PrefsFile = prefs;
+				Harness.Restart();
 				Player.BuildScene();
 				Harness.Frames(2);
 				Assert.DoesNotContain("------first enter game-----", logs);

@@ -223,7 +223,7 @@ namespace Game.Tests
 		void Start(bool again = false)
 		{
 			if (again) Engine.Quit();
-			Engine.Reset();
+			Harness.Restart();
 			logs.Clear();
 			labels.Clear();
 			Player.Configure(data, persistent, prefs, "Android");
