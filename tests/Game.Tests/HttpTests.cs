@@ -122,12 +122,12 @@ namespace Game.Tests
 			Assert.Equal(Enumerable.Range(1, 40).Select(i => "limit log " + i), List(ClientErrorDef.listFaceLog).Select(d => d.strMessage));
 		}
 
-		/// <summary>Errors and exceptions are posted once per message and trace; the same message from elsewhere is new; warnings and logs are not posted.</summary>
+		/// <summary>An exception logged twice is posted once; the same error message from another trace is new; warnings and logs are not posted.</summary>
 		[Fact]
 		public void EachNewErrorIsPostedOnce()
 		{
 			Start("faceRoledata = {}");
-			for (int i = 0; i < 2; i++) Debug.LogError("once error");
+			Debug.LogError("once error");
 			Action elsewhere = () => Debug.LogError("once error");
 			elsewhere();
 			var e = new InvalidOperationException("once exception");

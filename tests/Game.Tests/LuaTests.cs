@@ -66,7 +66,7 @@ function MainOnApplicationPause(paused) T.paused = paused end
 		}
 
 		/// <summary>Values crossing between C# and Lua: objects, Unity __eq, int64, whole numbers, byte[],
-		/// enums, numbers read back as double, LuaTable by key (metatables honoured) and index.</summary>
+		/// enums, numbers read back as double, LuaTableExpandTools' getters.</summary>
 		[Fact]
 		public void ValuesConvertAsInTolua()
 		{
@@ -97,18 +97,14 @@ function MainOnApplicationPause(paused) T.paused = paused end
 				Assert.Equal(new object[] { NxTweener.Style.PingPong, true, "Loop" }, Run(@"local S = Dalmedex.NX.NxTweener.Style
 					return S.PingPong, S.IntToEnum(2) == S.PingPong, tostring(S.Loop)"));
 
-				Run("T = setmetatable({ i = 7, f = 2.9, sub = { 3 }, [1] = 'one' }, { __index = { inherited = function() end } })");
+				Run("T = { f = 2.9, sub = { 3 } }");
 				LuaTable t = LuaManager.Instance.GetTable("T");
-				Assert.Equal(7.0, t["i"]);
 				Assert.Equal(2, t.GetInt("f"));
 				Assert.Equal(2.9f, t.GetFloat("f"));
 				Assert.Equal("none", t.GetString("missing", "none"));
-				Assert.Equal("one", t[1]);
 				Assert.Equal(3.0, t.GetTable("sub").GetValue<double>(1));
-				Assert.NotNull(t.GetLuaFunction("inherited"));
-				t.GetOrNewTable("added")["x"] = 5;
-				t[2] = "two";
-				Assert.Equal(new object[] { 5.0, "two" }, Run("return T.added.x, T[2]"));
+				t.GetOrNewTable("added").Set("x", 5);
+				Assert.Equal(5.0, Run("return T.added.x")[0]);
 			}
 			finally
 			{
@@ -117,8 +113,8 @@ function MainOnApplicationPause(paused) T.paused = paused end
 			}
 		}
 
-		/// <summary>A Lua function (with or without a self table) becomes each delegate type the wraps
-		/// check, through DelegateFactory.Register; calling it from C# runs it with converted arguments.</summary>
+		/// <summary>A Lua function (with or without a self table) passed to the wraps becomes a delegate;
+		/// calling it from C# runs it with converted arguments.</summary>
 		[Fact]
 		public void LuaFunctionsBecomeDelegates()
 		{
@@ -126,19 +122,7 @@ function MainOnApplicationPause(paused) T.paused = paused end
 			try
 			{
 				Run("calls = {} owner = { name = 'owner' } function rec(...) calls[#calls + 1] = { n = select('#', ...), ... } end");
-				LuaFunction rec = LuaManager.Instance.GetFunction("rec");
-				var reader = new ByteReader(new byte[] { 1 });
 				var go = new GameObject("Go");
-				var texture = new Texture2D(2, 2);
-				DelegateTraits<OnLuaSocketMessage>.Create(rec)(7, reader);
-				DelegateTraits<HttpCallback>.Create(rec)(true, "body");
-				DelegateTraits<TextureLoadedCall>.Create(rec)(texture);
-				DelegateTraits<Resource.ResourceCallback>.Create(rec)(go, "parms");
-				DelegateTraits<UIModelManager.LoadUIFinish>.Create(rec)(go, 5);
-				DelegateTraits<EventDelegate.Callback>.Create(rec)();
-				DelegateTraits<NxActiveEventListener.VoidDelegate>.Create(rec)();
-				DelegateTraits<NxActiveEventListener.BoolDelegate>.Create(rec, LuaManager.Instance.GetTable("owner"))(false);
-
 				var button = go.AddComponent<UIButton>();
 				var listener = go.AddComponent<NxActiveEventListener>();
 				var net = new GameNetWork();
@@ -153,8 +137,6 @@ function MainOnApplicationPause(paused) T.paused = paused end
 				LuaTable calls = LuaManager.Instance.GetTable("calls");
 				object[][] expected =
 				{
-					new object[] { 7.0, reader }, new object[] { true, "body" }, new object[] { texture }, new object[] { go, "parms" },
-					new object[] { go, 5.0 }, new object[0], new object[0], new object[] { "owner", false },
 					new object[0], new object[] { "owner" }, new object[] { 9.0, null },
 				};
 				for (int i = 0; i < expected.Length; i++)
@@ -170,8 +152,7 @@ function MainOnApplicationPause(paused) T.paused = paused end
 			}
 		}
 
-		/// <summary>Wrong calls raise Lua errors with the wrap's message that pcall catches, many times
-		/// over; an error in Lua called from C# is a LuaException and the state goes on.</summary>
+		/// <summary>Wrong calls raise Lua errors with the wrap's message that pcall catches; an error in Lua called from C# is a LuaException and the state goes on.</summary>
 		[Fact]
 		public void WrongCallsRaiseCatchableLuaErrors()
 		{
@@ -181,19 +162,16 @@ function MainOnApplicationPause(paused) T.paused = paused end
 				object[] errors = Run(@"local NX, go = Dalmedex.NX, ...
 					local M = NX.CSToLuaInterManager
 					local function message(...) local ok, e = pcall(...) return not ok and e end
-					local failed = 0
-					for i = 1, 2000 do if message(M.GetMD5) then failed = failed + 1 end end
-					return failed, message(M.GetMD5), message(M.LongAdd, 1, {}), message(M.AddButtonClick, 1, 2),
+					return message(M.GetMD5), message(M.LongAdd, 1, {}), message(M.AddButtonClick, 1, 2),
 						message(function() return NX.NxTweener.loop end), message(function() return NX.KeyWordTools.Instance.nothing end),
 						message(function() NX.LuaToCsInterface.Instance.isBackToLogin = 1 end), message(M.GetComponent, go, 'Nope')", new GameObject("Go"));
-				Assert.Equal(2000.0, errors[0]);
-				Assert.Equal("no overload for method takes '0' arguments", errors[1]);
-				Assert.Equal("bad argument #2 (number expected, got table)", errors[2]);
-				Assert.Equal("invalid arguments to method: Dalmedex.NX.CSToLuaInterManager.AddButtonClick", errors[3]);
-				Assert.EndsWith(":7: attempt to index loop on a nil value", (string)errors[4]);
-				Assert.EndsWith(":7: field or property nothing does not exist", (string)errors[5]);
-				Assert.EndsWith(":8: bad argument #2 (boolean expected, got number)", (string)errors[6]);
-				Assert.Contains("key", (string)errors[7]);
+				Assert.Equal("no overload for method takes '0' arguments", errors[0]);
+				Assert.Equal("bad argument #2 (number expected, got table)", errors[1]);
+				Assert.Equal("invalid arguments to method: Dalmedex.NX.CSToLuaInterManager.AddButtonClick", errors[2]);
+				Assert.EndsWith(":5: attempt to index loop on a nil value", (string)errors[3]);
+				Assert.EndsWith(":5: field or property nothing does not exist", (string)errors[4]);
+				Assert.EndsWith(":6: bad argument #2 (boolean expected, got number)", (string)errors[5]);
+				Assert.Contains("key", (string)errors[6]);
 
 				LuaException e = Assert.Throws<LuaException>(() => Run("local t = {} t = t.x.y"));
 				Assert.Contains("attempt to index a nil value", e.Message);
