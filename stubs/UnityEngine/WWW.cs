@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.WWW: file paths and file:// URLs are read at once; http(s)
 // URLs run as a background HttpWebRequest (a body makes it a POST; Mono honours http_proxy)
 // that the coroutine polls through isDone. A URL whose host is an IP address other than
-// loopback ends in an error and is never requested.
+// loopback, or a host name that no loopback proxy takes, ends in an error and is never requested.
 using System;
 using System.IO;
 using System.Net;
@@ -35,13 +35,29 @@ namespace UnityEngine
 				return;
 			}
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) { Finish(null, "Malformed URL"); return; }
-			if (IPAddress.TryParse(uri.Host.Trim('[', ']'), out IPAddress ip) && !IPAddress.IsLoopback(ip))
+			if (!Loopback(uri.Host) && !Proxied(uri))
 			{
 				Finish(null, "Cannot connect to destination host");
 				return;
 			}
 			var t = new Thread(() => Fetch(uri, postData)) { IsBackground = true, Name = "WWW" };
 			t.Start();
+		}
+
+		/// <summary>A loopback address, or the name localhost.</summary>
+		static bool Loopback(string host)
+		{
+			host = host.Trim('[', ']');
+			return IPAddress.TryParse(host, out IPAddress ip) ? IPAddress.IsLoopback(ip) : string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>A host name that the default proxy, itself on loopback, takes; an IP address never is.</summary>
+		static bool Proxied(Uri uri)
+		{
+			if (IPAddress.TryParse(uri.Host.Trim('[', ']'), out IPAddress _)) return false;
+			IWebProxy proxy = WebRequest.DefaultWebProxy;
+			Uri via = proxy == null || proxy.IsBypassed(uri) ? null : proxy.GetProxy(uri);
+			return via != null && via != uri && Loopback(via.Host);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
@@ -78,7 +94,7 @@ namespace UnityEngine
 
 		void Finish(byte[] bytes, string error) { data = bytes; m_error = error; done = true; }
 
-		public bool isDone => done;
+		internal bool isDone => done;
 		public string error => done ? m_error : null;
 		public byte[] bytes => done && data != null ? data : new byte[0];
 		public string text => done && data != null ? Assets.Text(data) : "";
