@@ -56,11 +56,10 @@ public static class Player
 	public static void Configure(string data, string persistent, string prefs, string platform)
 	{
 		string home = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-client");
-		Engine.DataPath = Path.GetFullPath(data ?? FindAssets());
+		Engine.DataPath = data ?? FindAssets();
 		Engine.PersistentDataPath = Path.GetFullPath(persistent ?? Path.Combine(home, "persistent"));
 		Engine.PrefsFile = Path.GetFullPath(prefs ?? Path.Combine(home, "prefs.txt"));
 		Engine.Platform = platform == null ? RuntimePlatform.LinuxPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform, true);
-		Directory.CreateDirectory(Engine.PersistentDataPath);
 	}
 
 	/// <summary>The scene Unity would load: the main camera, "LuaManager" and ApplicationStart.</summary>
@@ -77,16 +76,24 @@ public static class Player
 	public static void Command(string line)
 	{
 		string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : "";
 		switch (parts[0])
 		{
 			case "key":
-				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+				if (Enum.TryParse(arg, true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key))
+				{
+					Engine.PressKey(key);
+				}
+				else
+				{
+					Debug.LogWarning("key: no key named " + arg);
+				}
 				break;
 			case "click":
-				GameObject target = GameObject.Find(parts[1]);
+				GameObject target = arg.Length == 0 ? null : GameObject.Find(arg);
 				if (target == null)
 				{
-					Debug.LogWarning("click: no active object at " + parts[1]);
+					Debug.LogWarning("click: no active object at " + arg);
 				}
 				else
 				{
