@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
@@ -80,7 +80,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime => dt;
 		public static float smoothDeltaTime => smooth;
 		public static float fixedTime => fixedTime0;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime => 0.02f;
 		const float maximumDeltaTime = 1f / 3f;
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
@@ -118,10 +118,11 @@ namespace UnityEngine
 		public static int width => w;
 		public static int height => h;
 		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		/// <summary>Screen dimming: nothing to do on this machine, so the value is not kept.</summary>
+		public static int sleepTimeout { set { } }
 		public static Resolution currentResolution => new Resolution { width = w, height = h };
 		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; }
-		internal static void Reset() { w = 1334; h = 750; fullScreen = false; sleepTimeout = SleepTimeout.SystemSetting; }
+		internal static void Reset() { w = 1334; h = 750; fullScreen = false; }
 	}
 
 	public static class SystemInfo
@@ -197,12 +198,11 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A mask is only assigned (nothing reads it back), so it keeps no value.</summary>
 	public struct LayerMask
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "UI3D" };
-		public int value { get; set; }
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+		public static implicit operator LayerMask(int v) => new LayerMask();
 		/// <summary>Unity's built-in layers plus the game's "UI3D" (layer 8); -1 for other names.</summary>
 		public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
 	}

@@ -32,7 +32,7 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { w = width; h = height; }
 		/// <summary>Takes the size from a PNG header; other data gives Unity's 8x8 placeholder and false.</summary>
-		public bool LoadImage(byte[] data)
+		internal bool LoadImage(byte[] data)
 		{
 			if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
 			{
@@ -72,7 +72,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<Shader> loaded = new List<Shader>();
 		internal Shader(string name) { this.name = name; loaded.Add(this); }
-		public int renderQueue { get; internal set; } = 2000;
 		/// <summary>A loaded shader with this name (declared name of a bundle's .shader entry), or null.</summary>
 		public static Shader Find(string name) { loaded.RemoveAll(s => !s); return loaded.FindLast(s => s.name == name); }
 	}
@@ -83,11 +82,10 @@ namespace UnityEngine
 		int m_queue = -1;
 		Dictionary<string, object> props = new Dictionary<string, object>();
 		public Material(Shader shader) { m_shader = shader; name = shader != null ? shader.name : ""; }
-		public Material(Material source) { m_shader = source.m_shader; m_queue = source.m_queue; name = source.name; props = new Dictionary<string, object>(source.props); mainTextureOffset = source.mainTextureOffset; }
-		internal override void OnCloned() { props = new Dictionary<string, object>(props); }
-		/// <summary>Setting the shader resets the queue to the shader's own, as in Unity.</summary>
+		internal Material(Material source) { m_shader = source.m_shader; m_queue = source.m_queue; name = source.name; props = new Dictionary<string, object>(source.props); mainTextureOffset = source.mainTextureOffset; }
+		/// <summary>Setting the shader resets the queue to the shader's own (every stand-in shader has Unity's default, 2000).</summary>
 		public Shader shader { get => m_shader; set { m_shader = value; m_queue = -1; } }
-		public int renderQueue { get => m_queue >= 0 ? m_queue : m_shader != null ? m_shader.renderQueue : 2000; set => m_queue = value; }
+		public int renderQueue { get => m_queue >= 0 ? m_queue : 2000; set => m_queue = value; }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Vector2 mainTextureOffset { get; set; }
 		public void SetTexture(string name, Texture value) => props[name] = value;
@@ -99,7 +97,7 @@ namespace UnityEngine
 	public sealed class AssetBundleManifest : Object
 	{
 		internal readonly Dictionary<string, string[]> deps = new Dictionary<string, string[]>();
-		public string[] GetDirectDependencies(string assetBundleName) => deps.TryGetValue(assetBundleName, out string[] d) ? (string[])d.Clone() : new string[0];
+		internal string[] GetDirectDependencies(string assetBundleName) => deps.TryGetValue(assetBundleName, out string[] d) ? (string[])d.Clone() : new string[0];
 		/// <summary>Every dependency, direct and indirect, each once.</summary>
 		public string[] GetAllDependencies(string assetBundleName)
 		{
@@ -168,7 +166,7 @@ namespace UnityEngine
 		}
 
 		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-		public Object LoadAsset(string name, Type type)
+		internal Object LoadAsset(string name, Type type)
 		{
 			if (destroyed) return null;
 			for (int i = 0; i < entries.Count; i++)
@@ -178,7 +176,7 @@ namespace UnityEngine
 
 		public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
 		public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-		public Object[] LoadAllAssets(Type type)
+		internal Object[] LoadAllAssets(Type type)
 		{
 			if (destroyed) return new Object[0];
 			var list = new List<Object>();
@@ -208,7 +206,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-		public static Object Load(string path, Type systemTypeInstance)
+		internal static Object Load(string path, Type systemTypeInstance)
 		{
 			string dir = Path.Combine(Engine.DataPath, "Resources", Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
@@ -261,14 +259,9 @@ namespace UnityEngine
 				case ".wav": return AudioClip.FromWav(name, data);
 				case ".shader":
 					{
-						// The declared name (Shader "A/B") and the queue tag ("Queue"="Transparent+1") of ShaderLab text.
-						string text = Text(data);
-						Match n = Regex.Match(text, "Shader\\s*\"([^\"]+)\""), q = Regex.Match(text, "\"Queue\"\\s*=\\s*\"(\\w+)([+-]\\d+)?\"");
-						var s = new Shader(n.Success ? n.Groups[1].Value : name);
-						int[] queues = { 1000, 2000, 2450, 3000, 4000 };
-						int k = Array.IndexOf(new[] { "Background", "Geometry", "AlphaTest", "Transparent", "Overlay" }, q.Groups[1].Value);
-						if (k >= 0) s.renderQueue = queues[k] + (q.Groups[2].Success ? int.Parse(q.Groups[2].Value) : 0);
-						return s;
+						// The declared name (Shader "A/B") of ShaderLab text.
+						Match n = Regex.Match(Text(data), "Shader\\s*\"([^\"]+)\"");
+						return new Shader(n.Success ? n.Groups[1].Value : name);
 					}
 				case ".prefab": return Prefab(name, Text(data));
 				default: return new TextAsset(data) { name = name };
@@ -301,8 +294,7 @@ namespace UnityEngine
 				{
 					Type type = ComponentType(parts[i]);
 					if (type == null) { Debug.LogWarning("prefab " + name + ": unknown component " + parts[i]); continue; }
-					Component c = go.AddComponent(type);
-					if (c is Renderer r && r.sharedMaterial == null) r.sharedMaterial = new Material((Shader)null) { name = "Default-Material" };
+					go.AddComponent(type);
 				}
 			}
 			return root;

@@ -30,7 +30,7 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000;
-		public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
+		public Matrix4x4 projectionMatrix { get; set; }
 	}
 
 	public class AudioSource : Behaviour
@@ -47,12 +47,11 @@ namespace UnityEngine
 		/// <summary>Starts the clip, or resumes it when paused.</summary>
 		public void Play()
 		{
-			if (paused && playing) { UnPause(); return; }
+			if (paused && playing) { paused = false; startedAt += Time.realtimeSinceStartup - pausedAt; return; }
 			playing = clip != null; paused = false; startedAt = Time.realtimeSinceStartup;
 		}
 		public void Stop() { playing = paused = false; }
 		public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.realtimeSinceStartup; } }
-		public void UnPause() { if (paused) { paused = false; startedAt += Time.realtimeSinceStartup - pausedAt; } }
 		internal override void OnDeactivated() => Stop();
 		internal override void OnDestroyed() => Stop();
 	}
@@ -61,9 +60,7 @@ namespace UnityEngine
 	{
 		Material[] mats = new Material[0];
 		bool instanced;
-		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { mats = value == null ? new Material[0] : new[] { value }; instanced = false; } }
-		public Material[] sharedMaterials { get => (Material[])mats.Clone(); set { mats = (Material[])(value ?? new Material[0]).Clone(); instanced = false; } }
 		/// <summary>The renderer's own copies of its materials, made on first use, as Unity does.</summary>
 		public Material[] materials
 		{
@@ -72,9 +69,8 @@ namespace UnityEngine
 				if (!instanced) { mats = System.Array.ConvertAll(mats, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }); instanced = true; }
 				return (Material[])mats.Clone();
 			}
-			set => sharedMaterials = value;
 		}
-		public Material material { get { var m = materials; return m.Length > 0 ? m[0] : null; } set => sharedMaterial = value; }
+		public Material material { get { var m = materials; return m.Length > 0 ? m[0] : null; } }
 	}
 
 	public class MeshRenderer : Renderer { }

@@ -14,12 +14,13 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		static string dataPath = Path.GetFullPath("Assets"), prefsFile;
+		// The folders and the prefs file have no defaults here: the start (Player.Configure) sets them.
+		static string dataPath, prefsFile;
 		public static string DataPath { get => dataPath; set => dataPath = Path.GetFullPath(value); }
 		/// <summary>The persistent folder; created when the game asks for it, as the device has it.</summary>
-		public static string PersistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-persistent");
+		public static string PersistentDataPath { get; set; }
 		/// <summary>The PlayerPrefs text file; kept outside the persistent folder.</summary>
-		public static string PrefsFile { get => prefsFile ?? Path.Combine(Path.GetTempPath(), "unity-prefs.txt"); set { prefsFile = value; PlayerPrefs.Drop(); } }
+		public static string PrefsFile { get => prefsFile; set { prefsFile = value; PlayerPrefs.Drop(); } }
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool QuitRequested { get; internal set; }
@@ -31,7 +32,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> running = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> doomed = new List<Object>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int mainThread = Thread.CurrentThread.ManagedThreadId;
 		internal static Stopwatch clock = Stopwatch.StartNew();
@@ -74,8 +75,6 @@ namespace UnityEngine
 
 		/// <summary>OnApplicationPause(paused) to every active behaviour.</summary>
 		public static void Pause(bool paused) { foreach (MonoBehaviour mb in behaviours.ToArray()) if (!mb.destroyed && mb.gameObject.activeInHierarchy) Message(mb, "OnApplicationPause", paused); }
-		/// <summary>OnApplicationFocus(focused) to every active behaviour.</summary>
-		public static void Focus(bool focused) { foreach (MonoBehaviour mb in behaviours.ToArray()) if (!mb.destroyed && mb.gameObject.activeInHierarchy) Message(mb, "OnApplicationFocus", focused); }
 
 		/// <summary>For tests: destroy everything, restart time, clear input, the prefs cache (unsaved prefs are lost) and registries.</summary>
 		public static void Reset()
@@ -136,12 +135,13 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) if (child.gameObject.activeSelf) Deactivate(child.gameObject);
 		}
 
-		internal static void ScheduleDestroy(Object obj, float t) { if (!obj.destroyPending || t <= 0) doomed.Add(new KeyValuePair<Object, float>(obj, t <= 0 ? float.MinValue : Time.time + t)); obj.destroyPending = true; }
+		internal static void ScheduleDestroy(Object obj) { if (!obj.destroyPending) doomed.Add(obj); obj.destroyPending = true; }
 
+		/// <summary>Destroys everything scheduled, also what OnDestroy schedules meanwhile.</summary>
 		static void ProcessDestroys()
 		{
-			for (int i = 0; i < doomed.Count; i++)
-				if (doomed[i].Value <= Time.time0) { Object o = doomed[i].Key; doomed.RemoveAt(i--); DestroyNow(o); }
+			for (int i = 0; i < doomed.Count; i++) DestroyNow(doomed[i]);
+			doomed.Clear();
 		}
 
 		internal static void DestroyNow(Object obj)

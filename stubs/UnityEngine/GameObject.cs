@@ -2,7 +2,6 @@
 // children, local/world pose), Find by name and by path, active state, tag and layer,
 // components (Add/Get/GetComponents/InChildren/InParent) and SendMessage by reflection.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,7 +28,6 @@ namespace UnityEngine
 		internal static GameObject Asset(string name) => new GameObject(name, false, true);
 		internal readonly bool isAsset;
 
-		public GameObject gameObject => this;
 		public Transform transform => m_transform;
 		public int layer { get; set; }
 		public string tag { get => m_tag; set => m_tag = value; }
@@ -88,8 +86,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		/// <summary>Calls the method on every MonoBehaviour of the object; an error log when none has it unless DontRequireReceiver.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -98,19 +94,18 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		/// <summary>The first active object with this name; a name with '/' is matched as a path (a leading '/' anchors it at a root).</summary>
+		/// <summary>The first active object with this name; a name with '/' is matched as a path ending at that object.</summary>
 		public static GameObject Find(string name)
 		{
 			if (name == null) return null;
-			bool rooted = name.StartsWith("/");
-			string[] parts = name.Trim('/').Split('/');
+			string[] parts = name.Split('/');
 			foreach (GameObject go in Engine.objects.ToArray())
 			{
 				if (!go.activeInHierarchy) continue;
 				Transform t = go.m_transform;
 				int i = parts.Length - 1;
 				while (i >= 0 && t != null && t.gameObject.name == parts[i]) { t = t.parent0; i--; }
-				if (i < 0 && (!rooted || t == null)) return go;
+				if (i < 0) return go;
 			}
 			return null;
 		}
@@ -128,18 +123,11 @@ namespace UnityEngine
 		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parent0;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -175,8 +163,7 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(m_rot) * (p - m_pos);
 			return new Vector3(m_scale.x != 0 ? v.x / m_scale.x : 0, m_scale.y != 0 ? v.y / m_scale.y : 0, m_scale.z != 0 ? v.z / m_scale.z : 0);
 		}
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-		public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : rotation * translation;
+		public void Translate(Vector3 translation) => position += rotation * translation;
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
@@ -184,7 +171,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get => parent0; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parent0) return;
@@ -206,7 +192,6 @@ namespace UnityEngine
 		}
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		/// <summary>A direct child by name, or a descendant by a path "a/b/c"; inactive children included.</summary>
 		public Transform Find(string n)
@@ -215,10 +200,7 @@ namespace UnityEngine
 			foreach (string part in n.Split('/'))
 			{
 				if (part.Length == 0) continue;
-				Transform next = null;
-				if (part == "..") next = t.parent0;
-				else foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-				if ((t = next) == null) return null;
+				if ((t = t.children.Find(c => c.name == part)) == null) return null;
 			}
 			return t;
 		}

@@ -50,7 +50,7 @@ namespace UnityEngine
 		internal T Result<T>(string member)
 		{
 			Engine.AndroidCalls.Add(className + "." + member);
-			if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T))) return (T)(object)(typeof(T) == typeof(AndroidJavaClass) ? new AndroidJavaClass(member, true) : new AndroidJavaObject(member, true));
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(member, true);
 			return default(T);
 		}
 
@@ -64,7 +64,6 @@ namespace UnityEngine
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className, true) { }
-		internal AndroidJavaClass(string className, bool quiet) : base(className, quiet) { }
 	}
 }
 

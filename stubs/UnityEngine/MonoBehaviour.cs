@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -24,7 +23,7 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled => enabled0 && go != null && go.activeInHierarchy;
+		internal bool isActiveAndEnabled => enabled0 && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -32,15 +31,7 @@ namespace UnityEngine
 		internal bool awoken, started, onEnabled;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1)
-				?? throw new ArgumentException("Coroutine '" + methodName + "' couldn't be started!");
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
-		}
-		Coroutine StartCoroutine(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (go == null || !go.activeInHierarchy)
@@ -48,15 +39,15 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine(this, routine, methodName);
+			var c = new Coroutine(this, routine);
 			coroutines.Add(c);
 			Engine.Step(c);
 			return c;
 		}
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.root == routine) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-		/// <summary>As Unity: stops only coroutines that were started by this method name.</summary>
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
+		/// <summary>As Unity: stops only coroutines started by method name; coroutines here start from an
+		/// IEnumerator (the only way the code starts them), so none is stopped.</summary>
+		public void StopCoroutine(string methodName) { }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
 	}
 
@@ -66,16 +57,15 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator root;
-		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int waitFrame, stamp;
 		internal float waitUntil;
 		internal bool done;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			this.owner = owner; root = routine; this.methodName = methodName;
+			this.owner = owner; root = routine;
 			stack.Push(routine);
 		}
 		internal void Stop() { done = true; stack.Clear(); owner.coroutines.Remove(this); Engine.Forget(this); }

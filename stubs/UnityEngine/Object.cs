@@ -25,30 +25,21 @@ namespace UnityEngine
 		public static bool operator !=(Object x, Object y) => !(x == y);
 		public static implicit operator bool(Object o) => !IsNull(o);
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (IsNull(obj)) return;
-			Engine.ScheduleDestroy(obj, t);
+			Engine.ScheduleDestroy(obj);
 		}
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static Object Instantiate(Object original) => Clone(original, null, false);
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
 
 		static Object Clone(Object original, Transform parent, bool worldStays)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-			if (srcGo == null)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.OnCloned();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			// Only prefabs (GameObjects) are instantiated here.
+			var srcGo = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			GameObject root = CopyTree(srcGo, map);
 			foreach (var pair in map)
@@ -77,8 +68,6 @@ namespace UnityEngine
 			foreach (Transform child in st.children) CopyTree(child.gameObject, map).transform.SetParent(dt, false);
 			return go;
 		}
-
-		internal virtual void OnCloned() { }
 
 		// Unity copies serialized fields: public or [SerializeField], not static/readonly/[NonSerialized];
 		// engine components keep all their state. References into the copied hierarchy are remapped.
@@ -124,12 +113,6 @@ namespace UnityEngine
 			{
 				IList n = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object e in list) n.Add(CopyValue(e, map));
-				return n;
-			}
-			if (v is IDictionary dict && v.GetType().IsGenericType)
-			{
-				IDictionary n = (IDictionary)Activator.CreateInstance(v.GetType());
-				foreach (DictionaryEntry e in dict) n[e.Key] = CopyValue(e.Value, map);
 				return n;
 			}
 			if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly != typeof(object).Assembly)
