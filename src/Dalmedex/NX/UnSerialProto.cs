@@ -49,7 +49,6 @@ namespace Dalmedex.NX
                 m_workerObject = new ThreadWorker(DoWork);
                 m_thread = new Thread(m_workerObject.DoWord);
                 m_thread.Start();
-                while (!m_thread.IsAlive);
             }
         }
 
