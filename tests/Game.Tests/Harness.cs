@@ -96,7 +96,11 @@ namespace Game.Tests
 				listening.Set();
 			};
 			server.BeginOutputReadLine();
-			if (!listening.Wait(20000)) throw new TimeoutException(name + " did not start");
+			if (!listening.Wait(20000))
+			{
+				server.Kill();
+				throw new TimeoutException(name + " did not start");
+			}
 			return server;
 		}
 
