@@ -1,5 +1,5 @@
-// Stand-in for FXMaker's effect scripts: NcEffectBehaviour and NcEffectAniBehaviour (an animation
-// clock that ResetAnimation restarts), NcUvAnimation and NcCurveAnimation (restarted through
+// Stand-in for FXMaker's effect scripts: NcEffectBehaviour and NcEffectAniBehaviour (ResetAnimation
+// enables it again), NcUvAnimation and NcCurveAnimation (restarted through
 // ResetAnimation) and NcRotation (Reset puts back the starting rotation).
 using UnityEngine;
 
@@ -7,11 +7,8 @@ public class NcEffectBehaviour : MonoBehaviour { }
 
 public class NcEffectAniBehaviour : NcEffectBehaviour
 {
-    protected float m_fStartTime;
-
-    public virtual void ResetAnimation()
+    public void ResetAnimation()
     {
-        m_fStartTime = Time.time;
         enabled = true;
     }
 }

@@ -29,12 +29,7 @@ namespace Dalmedex.NX
 		/// </summary>
 		public static T TryGetComponent<T>(GameObject obj) where T : Component
 		{
-			T component = obj.GetComponent<T>();
-			if (null == component)
-			{
-				component = obj.AddComponent<T>();
-			}
-			return component;
+			return UnityUtils.CheckComponent<T>(obj);
 		}
 
 		public static void SetGameObjectLayer(GameObject obj, int layer)
