@@ -35,6 +35,9 @@ namespace Game.Tests
 			Engine.Reset();
 			// An earlier quit leaves the flag set that a new process starts without.
 			ApplicationStart.bQuitApp = false;
+			// The SDK and record bridges are chosen once by platform; a new process chooses them anew.
+			Soldevio.SDK.JhSDKInterface.Reset();
+			Dalmedex.NX.RecordInterface.Reset();
 			// Each start subscribes the one error reporter to the log again (ClientErrorProxy); a new
 			// process starts with no subscription.
 			var handlers = (Delegate)typeof(Application).GetField("logMessageReceived", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
