@@ -251,7 +251,9 @@ end
 			try
 			{
 				KeyWordTools words = KeyWordTools.Instance;
-				Assert.True(Harness.RunUntil(() => words.keyTreeB != null));
+				// Both assets of config/proxy are read on the proto worker, one after the other.
+				Assert.True(Harness.RunUntil(() => words.keyTreeB != null && 
+					((Dictionary<string, List<UpdateFileInfo>>)typeof(ResourceManager).GetField("m_dynLoadData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ResourceManager.Instance)).ContainsKey("fuben")));
 				Assert.True(words.Query("bad guy"));
 				Assert.False(words.Query("a bad guy"));
 				Assert.Equal("x*x", words.Replace("xbadmanx"));
