@@ -13,6 +13,7 @@ public static class LuaBinder
 		L.BeginModule("NX");
 		Dalmedex_NX_ByteReaderWrap.Register(L);
 		Dalmedex_NX_CSToLuaInterManagerWrap.Register(L);
+		Dalmedex_NX_Singleton_Dalmedex_NX_GameNetWorkWrap.Register(L);
 		Dalmedex_NX_GameNetWorkWrap.Register(L);
 		Dalmedex_NX_HttpMgrWrap.Register(L);
 		Dalmedex_NX_IconModelPoolWrap.Register(L);

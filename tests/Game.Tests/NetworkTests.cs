@@ -16,25 +16,22 @@ namespace Game.Tests
 {
 	public class NetworkTests
 	{
-		/// <summary>Job 6: a script connects to the stand-in game server, sends two commands and reads the echoes; the program's
-		/// quit reaches the script's MainOnApplicationQuit, whose Disconnect ends its receive thread, and GameNetWork.Clear
-		/// ends the singleton's.</summary>
+		/// <summary>Job 6: a script connects the program's own GameNetWork (GameNetWork.Instance) to the stand-in game server,
+		/// sends two commands and reads the echoes, delivered by ApplicationStart's frame loop; the program's quit ends the
+		/// connection through GameNetWork.Clear.</summary>
 		[Fact]
 		public void ScriptTalksToGameServerThroughTheFrameLoop()
 		{
 			int port = Harness.FreePort();
 			Process server = Harness.StartServer("GameServer", port.ToString());
 			Harness.NewRun();
-			Harness.Script("Main", "local net, t\nfunction GetNet() return net end\n" +
-				"function MainStart()\n t = 0\n net = Dalmedex.NX.GameNetWork.New()\n" +
+			Harness.Script("Main", "function MainStart()\n local net = Dalmedex.NX.GameNetWork.Instance\n" +
 				" net.onSocketMessage = function(cmd, buffer)\n" +
 				"  if cmd == 101 then\n   print('status 101 ' .. buffer:ReadString() .. ' ' .. buffer:ReadString())\n" +
 				"   net:SendMessage(1)\n   net:SendMessage(2, string.pack('>s2i4i8s2', 'hello', -7, 1234567890123, string.rep('x', 80)))\n" +
 				"  elseif cmd == 1 then print('echo 1')\n" +
 				"  else print('echo ' .. cmd .. ' ' .. buffer:ReadString() .. ' ' .. buffer:ReadInt() .. ' ' .. buffer:ReadLong() .. ' ' .. #buffer:ReadByteArr()) end\n" +
-				" end\n net:ConnectGame('127.0.0.1', " + port + ")\nend\n" +
-				"function Update(deltaTime, unscaledDeltaTime) t = t + deltaTime; net:Update(t, deltaTime) end\n" +
-				"function MainOnApplicationQuit() net:Disconnect() end\n");
+				" end\n net:ConnectGame('127.0.0.1', " + port + ")\nend\n");
 			var logs = new List<string>();
 			Application.LogCallback keep = (text, trace, type) => logs.Add(text);
 			Application.logMessageReceived += keep;
@@ -44,15 +41,10 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => logs.Contains("echo 2 hello -7 1234567890123 80")));
 				Assert.Equal(new[] { "status 101 game Sus", "echo 1", "echo 2 hello -7 1234567890123 80" }, logs.Where(l => l.StartsWith("status") || l.StartsWith("echo")));
 
-				// The script's own GameNetWork disconnects in MainOnApplicationQuit, which the program's teardown calls.
-				Thread receive = ReceiveThread((GameNetWork)LuaManager.Instance.LazyCall("GetNet")[0]);
-				GameNetWork single = Singleton<GameNetWork>.Instance;
-				single.ConnectGame("127.0.0.1", port);
-				Assert.True(Harness.RunUntil(() => single.bConnected));
-				Thread singleReceive = ReceiveThread(single);
-				Assert.True(receive.IsAlive && singleReceive.IsAlive);
+				Thread receive = ReceiveThread(Singleton<GameNetWork>.Instance);
+				Assert.True(receive.IsAlive);
 				Engine.Quit();
-				Assert.True(receive.Join(2000) && singleReceive.Join(2000));
+				Assert.True(receive.Join(2000));
 			}
 			finally
 			{
