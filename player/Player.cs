@@ -49,6 +49,7 @@ public static class Player
 			Thread.Sleep(15);
 		}
 		Engine.Quit();
+		Environment.Exit(0); // as the Unity player, whatever threads are left (HttpDownload's may be blocked in a request)
 		return 0;
 	}
 

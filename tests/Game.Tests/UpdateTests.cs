@@ -33,8 +33,8 @@ namespace Game.Tests
 		readonly List<string> requests = new List<string>(), logs = new List<string>(), labels = new List<string>();
 		readonly IWebProxy oldProxy = WebRequest.DefaultWebProxy;
 
-		/// <summary>A data folder shipping version 1.0:100:100 and an update server folder serving 1.0:101:101
-		/// (two changed resources, one changed Lua script), with the server started on a free loopback port.</summary>
+		/// <summary>A copy of the repo's Assets and an update server folder serving 1.0:101:101 (three resources, two Lua
+		/// scripts), with the server started on a free loopback port.</summary>
 		public UpdateTests()
 		{
 			data = Path.Combine(dir, "data");
@@ -45,11 +45,6 @@ namespace Game.Tests
 			{
 				Write(Path.Combine(data, file.Substring(Harness.Repo.Length + 8)), File.ReadAllBytes(file));
 			}
-			string stream = Path.Combine(data, "StreamingAssets", "Android");
-			Bundle(Path.Combine(stream, "lua", "lua"), "Main.bytes", OldMain, "Tip.bytes", Tip);
-			Write(Path.Combine(stream, "version.txt"), "1.0:100:100");
-			Bundle(Path.Combine(stream, "assetlist"), "assetlist.bytes", AssetList("100", "100", OldRes, OldMain));
-			foreach (var f in OldRes) Write(Path.Combine(stream, f.Key), f.Value);
 
 			port = Harness.FreePort();
 			Write(Path.Combine(served, "white.php"), "[\"" + SystemInfo.deviceUniqueIdentifier + "\"]");
@@ -78,18 +73,29 @@ namespace Game.Tests
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		/// <summary>Job 2, result 2: whitelist and CDN requests, first-run unpack, the changed files downloaded and saved,
-		/// the new Main.lua started; the next start unpacks and downloads nothing.</summary>
+		/// <summary>Job 2, result 2, from the shipped files: whitelist and CDN requests, first-run unpack, the files that
+		/// are new or changed against the shipped assetlist downloaded and saved (a Lua file that is not zlib data only
+		/// logged), the new Main.lua started; the next start unpacks and downloads nothing.</summary>
 		[Fact]
 		public void UpdateDownloadsChangedFilesAndStartsTheNewMain()
 		{
+			var list = new UpdateFileInfoDic();
+			using (var zip = new ZipArchive(File.OpenRead(Path.Combine(data, "StreamingAssets", "Android", "assetlist"))))
+			using (var m = new MemoryStream())
+			{
+				zip.Entries[0].Open().CopyTo(m);
+				Assert.True(UpdateManager.UnSerialzeToT(m.ToArray(), ref list));
+			}
+			list.dicLuaInfo["luabytes/Bad"] = new UpdateFileInfo("luabytes/Bad", "bad", 3);
+			Write(Path.Combine(served, "Android", "luabytes", "Bad"), "bad");
+			Serve("1.0:101:101", AssetList("101", "101", NewRes, NewMain, list));
 			Start();
 			Assert.True(Run(() => logs.Contains("new main started: tip")));
 			Assert.True(UpdateParmsData.isInWhiteList);
 			Assert.Contains(logs, l => l.StartsWith("first load game!"));
+			Assert.Contains(logs, l => l.StartsWith("update error4:::luabytes/Bad=decom=True"));
 			Assert.Equal("item v2", File.ReadAllText(Path.Combine(persistent, "data", "item")));
 			Assert.Equal("skill v2", File.ReadAllText(Path.Combine(persistent, "data", "skill")));
-			Assert.False(File.Exists(Path.Combine(persistent, "data", "map")));
 			Assert.Equal(NewMain, File.ReadAllBytes(Path.Combine(persistent, "luabytes", "Main")));
 			Assert.Equal("1.0:101:101", File.ReadAllText(Path.Combine(persistent, "version.txt")));
 			UpdateFileInfoDic saved = null;
@@ -101,7 +107,8 @@ namespace Game.Tests
 			Assert.Contains(labels, l => l.StartsWith("正在下载资源,共("));
 			Assert.True(Run(() => GameObject.Find(View) == null));
 			Assert.Equal("资源加载完成", labels.Last());
-			Assert.True(Run(() => Requested("/Android/data/", "/Android/luabytes/").Length == 3));
+			Assert.True(Run(() => Requested("/Android/data/", "/Android/luabytes/").Length == 6));
+			Assert.Empty(Requested("/Android/shader/", "/Android/uipb/", "/Android/mergeconfig", "/Android/Android"));
 
 			int before = Requested("/Android/").Length;
 			Start(again: true);
@@ -115,6 +122,7 @@ namespace Game.Tests
 		[Fact]
 		public void CompareVersionAnswersByWhichPartDiffers()
 		{
+			ShipOld();
 			Write(Path.Combine(served, "Android", "version.txt"), "1.0:100:100");
 			Start();
 			Assert.True(Run(() => logs.Contains("old main started")));
@@ -136,6 +144,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewAppVersionAlertDownloadsThePackageAndInstallsIt()
 		{
+			ShipOld();
 			Write(Path.Combine(served, "Android", "version.txt"), "2.0:101:101");
 			Start();
 			Assert.True(Run(() => GameObject.Find(View + "/ObjAlert/BtnLeft") != null));
@@ -164,6 +173,7 @@ namespace Game.Tests
 		[Fact]
 		public void WithoutServerAnswersTheGameStartsOnTheUnpackedFiles()
 		{
+			ShipOld();
 			File.Delete(Path.Combine(served, "white.php"));
 			File.Delete(Path.Combine(served, "cdn.php"));
 			Start();
@@ -189,6 +199,7 @@ namespace Game.Tests
 		[Fact]
 		public void ModulesDownloadWhatIsMissing()
 		{
+			ShipOld();
 			Write(Path.Combine(served, "Android", "version.txt"), "1.0:100:100");
 			Write(Path.Combine(served, "Android", "mod", "battle"), "battle module");
 			Start();
@@ -217,6 +228,16 @@ namespace Game.Tests
 			Assert.True(Run(() => called));
 			Assert.Equal("map v3", File.ReadAllText(Path.Combine(persistent, "data", "map")));
 			Assert.Equal("1.0:102:100", File.ReadAllText(Path.Combine(persistent, "version.txt")));
+		}
+
+		/// <summary>The data folder ships version 1.0:100:100 instead: three resources, Main and Tip.</summary>
+		void ShipOld()
+		{
+			string stream = Path.Combine(data, "StreamingAssets", "Android");
+			Bundle(Path.Combine(stream, "lua", "lua"), "Main.bytes", OldMain, "Tip.bytes", Tip);
+			Write(Path.Combine(stream, "version.txt"), "1.0:100:100");
+			Bundle(Path.Combine(stream, "assetlist"), "assetlist.bytes", AssetList("100", "100", OldRes, OldMain));
+			foreach (var f in OldRes) Write(Path.Combine(stream, f.Key), f.Value);
 		}
 
 		/// <summary>The player's scene with platform Android, as a fresh process would have it.</summary>
@@ -261,9 +282,11 @@ namespace Game.Tests
 			Bundle(Path.Combine(served, "Android", "assetlist"), "assetlist.bytes", assetList);
 		}
 
-		static byte[] AssetList(string res, string code, Dictionary<string, byte[]> resources, byte[] main)
+		static byte[] AssetList(string res, string code, Dictionary<string, byte[]> resources, byte[] main, UpdateFileInfoDic list = null)
 		{
-			var list = new UpdateFileInfoDic { strResVersion = res, strAppVersion = "1.0", strCodeVersion = code };
+			list = list ?? new UpdateFileInfoDic { strAppVersion = "1.0" };
+			list.strResVersion = res;
+			list.strCodeVersion = code;
 			foreach (var f in resources) list.dicResInfo[f.Key] = new UpdateFileInfo(f.Key, UpdateManager.GetMD5(f.Value), f.Value.Length);
 			list.dicLuaInfo["luabytes/Main"] = new UpdateFileInfo("luabytes/Main", UpdateManager.GetMD5(main), main.Length);
 			list.dicLuaInfo["luabytes/Tip"] = new UpdateFileInfo("luabytes/Tip", UpdateManager.GetMD5(Tip), Tip.Length);
