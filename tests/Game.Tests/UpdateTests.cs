@@ -33,8 +33,8 @@ namespace Game.Tests
 		readonly List<string> requests = new List<string>(), logs = new List<string>(), labels = new List<string>();
 		readonly IWebProxy oldProxy = WebRequest.DefaultWebProxy;
 
-		/// <summary>A copy of the repo's Assets and an update server folder serving 1.0:101:101 (three resources, two Lua
-		/// scripts), with the server started on a free loopback port.</summary>
+		/// <summary>A copy of the repo's Assets and an update server folder holding the files of 1.0:101:101 (three
+		/// resources, two Lua scripts; a test that reaches the CDN serves its own version), with the server started on a free loopback port.</summary>
 		public UpdateTests()
 		{
 			data = Path.Combine(dir, "data");
@@ -51,7 +51,6 @@ namespace Game.Tests
 			string cdn = "127.0.0.1:" + port;
 			Write(Path.Combine(served, "cdn.php"), "{\"cdn_domain\":\"" + cdn + "\",\"pre_cdn_domain\":\"\",\"apk_url\":[\"http://" + cdn +
 				"/apk/game.apk\"],\"pre_apk_url\":[\"http://" + cdn + "/apk/game.apk\"]}");
-			Serve("1.0:101:101", AssetList("101", "101", NewRes, NewMain));
 			foreach (var f in NewRes) Write(Path.Combine(served, "Android", f.Key), f.Value);
 			Write(Path.Combine(served, "Android", "luabytes", "Main"), Harness.Zlib(NewMain));
 			Write(Path.Combine(served, "Android", "luabytes", "Tip"), Harness.Zlib(Tip));
