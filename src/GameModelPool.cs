@@ -139,6 +139,11 @@ public class GameModelPool
 			//开始播种
 			GetModel(modelUrl, itemPoolType, delegate(GameModelItem modeItem)
 			{ 
+				if (null == modeItem)
+				{
+					callBack(false);
+					return;
+				}
 				modeItem.Release(); 
 				callBack(true); 
 			});

@@ -84,10 +84,16 @@ public class NxEffectReset : MonoBehaviour
 	{
 	}
 
+	private IEnumerator m_resetRoutine;
+
 	public void Reset()
 	{
-		StopCoroutine("ResetEffect");
-		StartCoroutine(ResetEffect());
+		if (null != m_resetRoutine)
+		{
+			StopCoroutine(m_resetRoutine);
+		}
+		m_resetRoutine = ResetEffect();
+		StartCoroutine(m_resetRoutine);
 	}
 
 	IEnumerator ResetEffect()

@@ -245,8 +245,9 @@ public class SceneScrollScript : MonoBehaviour
    bool m_pressOther;
    private void OnDragStart(GameObject obj)
    {
-      // A press on some other UI object blocks scrolling until release.
-      if (m_pressOther) return;
+      // A press on some other UI object blocks scrolling until release; content that fits the
+      // visible area never scrolls.
+      if (m_pressOther || !m_isCanDrag) return;
 
       // Only a single touch, or a drag not yet running, starts tracking; the newest touch's finger
       // is followed.
@@ -434,10 +435,10 @@ public class SceneScrollScript : MonoBehaviour
       float pivotVaule = 0.5f;
       switch (pivot)
       {
-         // Top and Left share the value 1 with Right and Bottom.
+         // Left and Top put position zero at the start bound, Right and Bottom at the end bound.
          case Pivot.Top:
          case Pivot.Left:
-            pivotVaule = 1f;
+            pivotVaule = 0f;
             break;
          case Pivot.Right:
          case Pivot.Bottom:

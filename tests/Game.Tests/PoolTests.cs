@@ -42,6 +42,9 @@ namespace Game.Tests
 				pool.SeedModel("effect/fire", GameModelPool.Other, ok => seeded = ok);
 				Assert.True(Harness.RunUntil(() => seeded));
 				Assert.True(pool.HaveSeed("effect/fire", GameModelPool.Other));
+				bool? seededSmoke = null;
+				pool.SeedModel("smoke", GameModelPool.Effect, ok => seededSmoke = ok);
+				Assert.True(Harness.RunUntil(() => seededSmoke == false));
 				pool.GetModel("effect/fire", GameModelPool.Other, items.Add);
 				GameModelItem seed = items[4];
 				Assert.Equal(3, Bundles.Loaders()["prefabs/effect/fire"].intRefCount);

@@ -205,6 +205,17 @@ end
 			LayerManager.Instance.enableEvent = false;
 			Drag(300, 250, 230, 100, -1);
 			Assert.Equal(500f, layer.transform.localPosition.x);
+
+			// A Left pivot puts zero at the left bound; content that fits the visible area stays put.
+			LayerManager.Instance.enableEvent = true;
+			scroll.pivot = SceneScrollScript.Pivot.Left;
+			scroll.ResetSize(1750, 1334);
+			scroll.SetPosition(new Vector3(9999, 0, 0));
+			Assert.Equal(1000f, layer.transform.localPosition.x);
+			scroll.ResetSize(500, 1334);
+			Drag(100, 150, 170, 230, -1);
+			Harness.Frames(5);
+			Assert.Equal(0f, layer.transform.localPosition.x);
 		}
 
 		/// <summary>NxSortBehavior follows its widget's draw call, NxRendererQueue sets its renderer's own materials, NxParticleClip clips to the panel; LayerManager's roots.</summary>
