@@ -188,14 +188,14 @@ namespace Game.Tests
 		{
 			var writer = new ByteWriter();
 			ByteBufferHelper.ObjToBuffer(writer, new Resource.UpdateFileInfo("lua/Main", null, -3000000000L, 2));
-			// The game's assembly has no protocol class with arrays; SynchroEffect's string[] takes that path.
-			ByteBufferHelper.ObjToBuffer(writer, new SynchroEffect { spriteName = new[] { "a", "", "图标" }, v = 7 });
+			// The game's assembly has no protocol class with arrays; SynchroEffect's string[] takes that path (a null element is read back empty).
+			ByteBufferHelper.ObjToBuffer(writer, new SynchroEffect { spriteName = new[] { "a", "", null, "图标" }, v = 7 });
 			var reader = new ByteReader(writer.ToArray());
 
 			var file = (Resource.UpdateFileInfo)ByteBufferHelper.BufferToObj(reader, "Resource.UpdateFileInfo");
 			var effect = (SynchroEffect)ByteBufferHelper.BufferToObj(reader, "SynchroEffect");
 			Assert.Equal(new object[] { "lua/Main", "", -3000000000L, 2 }, new object[] { file.name, file.md5, file.size, file.location });
-			Assert.Equal(new[] { "a", "", "图标" }, effect.spriteName);
+			Assert.Equal(new[] { "a", "", "", "图标" }, effect.spriteName);
 			Assert.Equal(7, effect.v);
 			Assert.True(reader.isReadEnd);
 			Assert.Null(ByteBufferHelper.BufferToObj(reader, "NoSuchProto"));

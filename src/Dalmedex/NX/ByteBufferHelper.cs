@@ -43,22 +43,27 @@ namespace Dalmedex.NX
                     for (int i = 0; i < length; i++)
                     {
                         object temp = arrayList.GetValue(i);
-                        Type tempType = temp.GetType();
+                        Type tempType = null == temp ? fi.FieldType.GetElementType() : temp.GetType();
 
                         // The element type comes from the runtime value, not the declared element
-                        // type.
+                        // type, except for a null element. A null string is written empty and a
+                        // null object as a new one, as the reader reads them.
                         if (tempType.IsValueType || tempType.Name == "String")
                         {
                             ValueToBytes(buffer, tempType.Name, temp);
                         }
                         else
                         {
-                            ObjToBuffer(buffer, temp);
+                            ObjToBuffer(buffer, temp ?? Activator.CreateInstance(tempType));
                         }
                     }
                 } //数组
                 else
                 {
+                    if (null == value && "String" != fi.FieldType.Name)
+                    {
+                        value = Activator.CreateInstance(fi.FieldType);
+                    }
                     ValueToBytes(buffer, fi.FieldType.Name, value);
                 }
             }
