@@ -55,7 +55,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>102 for a refused connect, a send while not connected and the server closing; 103 on Disconnect and before a reconnect; 104 after 3 seconds of frames.</summary>
+		/// <summary>102 for a refused connect, a send while not connected and the server closing or resetting; 103 on Disconnect and before a reconnect; 104 after 3 seconds of frames.</summary>
 		[Fact]
 		public void StatusMessagesFollowTheConnection()
 		{
@@ -88,6 +88,15 @@ namespace Game.Tests
 				Assert.Equal("102 game receive error!", got[2]);
 				Assert.False(net.bConnected);
 				Assert.True(receive.Join(2000));
+				// A reset while the receive thread waits is reported the same way.
+				got.Clear();
+				net.ConnectGame("127.0.0.1", port);
+				peer = listener.AcceptSocket();
+				Pump(net, () => got.Count == 2);
+				peer.LingerState = new LingerOption(true, 0);
+				peer.Close();
+				Pump(net, () => got.Count == 3);
+				Assert.Equal(new[] { "103 game ", "101 game Sus", "102 game receive error!" }, got);
 
 				got.Clear();
 				net.ConnectGame("127.0.0.1", port);

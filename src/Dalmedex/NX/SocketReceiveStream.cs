@@ -148,7 +148,17 @@ namespace Dalmedex.NX
                 if (m_client.Connected)
                 {
                     System.Array.Clear (m_receiveBytes, 0, m_receiveBytes.Length);
-                    int intLen = m_client.Receive (m_receiveBytes, m_intMaxReceiveSize, SocketFlags.None);
+                    int intLen = 0;
+                    try
+                    {
+                        intLen = m_client.Receive (m_receiveBytes, m_intMaxReceiveSize, SocketFlags.None);
+                    }
+                    catch (Exception)
+                    {
+                        // A reset, a timeout or a closed socket is a lost connection like a
+                        // zero-length read, unless Dispose is stopping this thread.
+                        if (!m_isThreadWork) break;
+                    }
                     if (intLen == 0)
                     {
                         //断开连接
