@@ -254,6 +254,11 @@ end
 				// Both assets of config/proxy are read on the proto worker, one after the other.
 				Assert.True(Harness.RunUntil(() => words.keyTreeB != null && 
 					((Dictionary<string, List<UpdateFileInfo>>)typeof(ResourceManager).GetField("m_dynLoadData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ResourceManager.Instance)).ContainsKey("fuben")));
+				// The worker stops once the queue is empty; a later request starts a new one.
+				System.Threading.Thread.Sleep(200);
+				object again = null;
+				UnSerialProto.Instance.UnSerialize(Bundles.Proto(words.keyTreeB), typeof(KeyWordTreeB), obj => again = obj);
+				Assert.True(Harness.RunUntil(() => again != null, 5));
 				Assert.True(words.Query("bad guy"));
 				Assert.False(words.Query("a bad guy"));
 				Assert.Equal("x*x", words.Replace("xbadmanx"));

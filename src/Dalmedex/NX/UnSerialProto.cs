@@ -57,20 +57,34 @@ namespace Dalmedex.NX
             if (m_thread != null)
             {
                 m_workerObject.RequestStop();
-                m_thread.Abort();
+                if (m_thread != Thread.CurrentThread) m_thread.Abort();
                 m_thread = null;
             }
         }
 
+        /// <summary>
+        /// Handles the requests queued when it starts; the stop on an empty queue is decided under
+        /// the lock, so UnSerialize either adds before it or sees m_thread cleared and starts a new
+        /// worker.
+        /// </summary>
         void DoWork()
         {
-            if (m_listRequest.Count == 0)
+            int count;
+            lock (m_listRequest)
             {
-                StopUnSerialize();
+                count = m_listRequest.Count;
+                if (count == 0)
+                {
+                    StopUnSerialize();
+                }
             }
-            for (int i = 0; i < m_listRequest.Count; ++i)
+            for (int i = 0; i < count; ++i)
             {
-                UnSerialData data = m_listRequest[i];
+                UnSerialData data;
+                lock (m_listRequest)
+                {
+                    data = m_listRequest[i];
+                }
                 using (MemoryStream stream = new MemoryStream(data.data))
                 {
                     object temp = null;
@@ -82,7 +96,10 @@ namespace Dalmedex.NX
                     data.callback(temp);
                 }
             }
-            m_listRequest.Clear();
+            lock (m_listRequest)
+            {
+                m_listRequest.RemoveRange(0, count);
+            }
         }
 
         private Thread m_thread;
