@@ -267,8 +267,9 @@ namespace Dalmedex.NX
                     // not reach it.
                     m_receiveStream.onMessage = m_onMessage;
 
-                    SendSelfReceiveMessage(101, "Sus");
+                    // Connected before 101 is queued, so a handler may send as soon as it gets it.
                     m_connectState = ConnectState.Connected;
+                    SendSelfReceiveMessage(101, "Sus");
 
                     UnityEngine.Debug.Log(string.Format("@net Connected ip={0},prot={1}", m_strIp, m_intPort));
                 }
