@@ -221,7 +221,7 @@ namespace Resource
                     string downloadFilePath = ResourcePath.GetServerFilePath(fileInfo.name, fileInfo.md5);
                     ABWwwLoader loader = new ABWwwLoader(downloadFilePath, true, true);
                     yield return base.StartCoroutine(loader.LoadAsync(null, -1));
-                    if (loader.bytes.Length == 0)
+                    if (loader.bytes == null || loader.bytes.Length == 0)
                     {
                         onDownEnd(0);
                         loader.Unload(true);
@@ -236,6 +236,9 @@ namespace Resource
                     catch (Exception exception)
                     {
                         Debug.LogError("down module error3:::" + fileInfo.name + "  msg:" + exception.ToString());
+                        onDownEnd(0);
+                        loader.Unload(true);
+                        yield break;
                     }
                     loader.Unload(true);
                     fileInfo.location = fileInfo.location | 1;//文件已被解压到本地
@@ -330,7 +333,7 @@ namespace Resource
                     {
                         oncall(2);
                     }
-                    else if ((2 < arrLocalVersions.Length) && (arrLocalVersions[2] != arrServerVersions[2]))
+                    else if ((2 < arrLocalVersions.Length) && (2 < arrServerVersions.Length) && (arrLocalVersions[2] != arrServerVersions[2]))
                     {
                         oncall(2);
                     }
@@ -356,11 +359,13 @@ namespace Resource
             else
             {
                 UpdateFileInfoDic dataLocalFile = null;
-                UnSerialzeToT<UpdateFileInfoDic>(objTxtLocal, ref dataLocalFile);
-                UpdateParmsData.strResVersion = dataLocalFile.strResVersion;
-                UpdateParmsData.strAppVersion = dataLocalFile.strAppVersion;
-                UpdateParmsData.strCodeVersion = dataLocalFile.strCodeVersion;
-                m_dicResVesData = dataLocalFile.dicResInfo;
+                if (UnSerialzeToT<UpdateFileInfoDic>(objTxtLocal, ref dataLocalFile))
+                {
+                    UpdateParmsData.strResVersion = dataLocalFile.strResVersion;
+                    UpdateParmsData.strAppVersion = dataLocalFile.strAppVersion;
+                    UpdateParmsData.strCodeVersion = dataLocalFile.strCodeVersion;
+                    m_dicResVesData = dataLocalFile.dicResInfo;
+                }
             }
         }
 
@@ -407,10 +412,12 @@ namespace Resource
                 if (null == objTxtServer)
                 {
                     Debug.Log("load server assetList fail! 1:" + ResourcePath.GetServerFilePath("assetlist"));
+                    serverMd5Loder.Unload(true);
                 }
                 else if (objTxtServer.bytes.Length == 0)
                 {
                     Debug.Log("load server assetList fail! 2:" + ResourcePath.GetServerFilePath("assetlist"));
+                    serverMd5Loder.Unload(true);
                 }
                 else
                 {
@@ -521,6 +528,7 @@ namespace Resource
                             dataCacheFile.strAppVersion = dataLocalFile.strAppVersion;
                             dataCacheFile.strResVersion = dataLocalFile.strResVersion;
                             dataCacheFile.strCodeVersion = dataLocalFile.strCodeVersion;
+                            bool isDownFail = false;
                             if (0 < downResList.Count)
                             {
                                 Debug.Log(dataLocalFile.strResVersion + ": " + dataServerFile.strResVersion + " file num1:" + downResList.Count);
@@ -536,10 +544,17 @@ namespace Resource
                                     try
                                     {
                                         CheckRelativeFileName(downloadFileName);
+                                        if (null == loader.bytes || 0 == loader.bytes.Length)
+                                        {
+                                            throw new IOException("no bytes");
+                                        }
                                         CreateFile(ResourcePath.GetDecompressFilePath(downloadFileName), loader.bytes);
+                                        file.location = file.location | 1;
+                                        m_dicResVesData.Add(file.name, file);
                                     }
                                     catch (Exception exception)
                                     {
+                                        isDownFail = true;
                                         if (loader.bytes != null)
                                         {
                                             Debug.LogError(string.Concat("update error1:::", downloadFileName, "  msg:", exception.ToString()));
@@ -553,8 +568,6 @@ namespace Resource
                                     m_updateStateMVo.m_currentUpdateCount++;
                                     m_updateStateMVo.m_currentUpdateSize += file.size;
                                     loader.Unload(true);
-                                    file.location = file.location | 1;
-                                    m_dicResVesData.Add(file.name, file);
                                     if (m_perResAutoSave <= lgAutoSaveLength)
                                     {
                                         try
@@ -569,7 +582,10 @@ namespace Resource
                                     }
                                     i++;
                                 }
-                                dataCacheFile.strResVersion = dataServerFile.strResVersion;
+                                if (!isDownFail)
+                                {
+                                    dataCacheFile.strResVersion = dataServerFile.strResVersion;
+                                }
                             }
                             if (0 < downLuaList.Count)
                             {
@@ -583,16 +599,25 @@ namespace Resource
                                     string downloadFilePath = ResourcePath.GetServerFilePath(file.name, file.md5);
                                     ABWwwLoader loader = new ABWwwLoader(downloadFilePath, true, true);
                                     yield return base.StartCoroutine(loader.LoadAsync(null, -1));
+                                    byte[] luaBytes = null;
                                     try
                                     {
+                                        luaBytes = DeComPress(loader.bytes);
                                         CheckRelativeFileName(downloadFileName);
-                                        CreateFile(ResourcePath.GetDecompressFilePath(downloadFileName), DeComPress(loader.bytes));
+                                        if (null == luaBytes)
+                                        {
+                                            throw new IOException("decompress fail");
+                                        }
+                                        CreateFile(ResourcePath.GetDecompressFilePath(downloadFileName), luaBytes);
+                                        file.location = file.location | 1;
+                                        m_dicLuaVesData.Add(file.name, file);
                                     }
                                     catch (Exception exception)
                                     {
+                                        isDownFail = true;
                                         if (loader.bytes != null)
                                         {
-                                            Debug.LogError("update error4:::" + downloadFileName + "=decom=" + (null == DeComPress(loader.bytes)) + "  msg:" + exception.ToString());
+                                            Debug.LogError("update error4:::" + downloadFileName + "=decom=" + (null == luaBytes) + "  msg:" + exception.ToString());
                                         }
                                         else
                                         {
@@ -603,11 +628,12 @@ namespace Resource
                                     m_updateStateMVo.m_currentUpdateCount++;
                                     m_updateStateMVo.m_currentUpdateSize += file.size;
                                     loader.Unload(true);
-                                    file.location = file.location | 1;
-                                    m_dicLuaVesData.Add(file.name, file);
                                     i++;
                                 }
-                                dataCacheFile.strCodeVersion = dataServerFile.strCodeVersion;
+                                if (!isDownFail)
+                                {
+                                    dataCacheFile.strCodeVersion = dataServerFile.strCodeVersion;
+                                }
                             }
                             if (m_updateStateMVo.m_totalUpdateCount == 0)
                             {
@@ -617,7 +643,10 @@ namespace Resource
                             UpdateParmsData.strCodeVersion = dataCacheFile.strCodeVersion;
                             UpdateParmsData.strAppVersion = dataCacheFile.strAppVersion;
                             CreateFile(ResourcePath.GetDecompressFilePath(assetListFileName), SerializeToBytes(dataCacheFile));
-                            CreateFile(ResourcePath.GetDecompressFilePath(versionFileName), strServerVes);
+                            if (!isDownFail)
+                            {
+                                CreateFile(ResourcePath.GetDecompressFilePath(versionFileName), strServerVes);
+                            }
                             m_dicLuaVesData.Clear();
                         }
                     }

@@ -14,7 +14,7 @@ namespace Resource
 
         private float m_fltEndTime;
 
-        private readonly float m_fltRate = 1024*1024*3;
+        private readonly float m_fltRate = 1024*1024;
         private readonly float m_fltAppRate = 1024*1024;
         private int m_intBarW;
         private GameObject m_go;
@@ -153,8 +153,8 @@ namespace Resource
                         m_updateTipsLabel.text = "正在检查资源更新...";
                         break;
                     case UpdateState.Updating:
-                        // Resource sizes are divided by m_fltRate (3*1024*1024), not 1 MiB. For
-                        // example, 6291456 shows as 2.00M.
+                        // Resource sizes are divided by m_fltRate (1024*1024). For example, 6291456
+                        // shows as 6.00M.
                         m_updateTipsLabel.text =
                             string.Format(
                                 "正在下载资源,共({0}M/{1}M)({2}/{3})",

@@ -226,7 +226,7 @@ namespace Resource
                 catch
                 {
                     UnityEngine.Debug.LogError("back cdn parms error:" + w.text);
-                    // This yield break skips w.Dispose() after a parse failure.
+                    w.Dispose();
                     yield break;
                 }
             }            

@@ -73,8 +73,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Job 2, result 2, from the shipped files: whitelist and CDN requests, first-run unpack, the files that
-		/// are new or changed against the shipped assetlist downloaded and saved (a Lua file that is not zlib data only
-		/// logged), the new Main.lua started; the next start unpacks and downloads nothing.</summary>
+		/// are new or changed against the shipped assetlist downloaded and saved (a missing resource and Lua files that
+		/// are not zlib data logged, and the versions kept), the new Main.lua started; the next start fetches only the
+		/// failed files, the one after it downloads nothing.</summary>
 		[Fact]
 		public void UpdateDownloadsChangedFilesAndStartsTheNewMain()
 		{
@@ -86,7 +87,10 @@ namespace Game.Tests
 				Assert.True(UpdateManager.UnSerialzeToT(m.ToArray(), ref list));
 			}
 			list.dicLuaInfo["luabytes/Bad"] = new UpdateFileInfo("luabytes/Bad", "bad", 3);
+			list.dicLuaInfo["luabytes/Broken"] = new UpdateFileInfo("luabytes/Broken", "broken", 4);
+			list.dicResInfo["data/lost"] = new UpdateFileInfo("data/lost", "lost", 3 << 20);
 			Write(Path.Combine(served, "Android", "luabytes", "Bad"), "bad");
+			Write(Path.Combine(served, "Android", "luabytes", "Broken"), new byte[] { 0x78, 0x9C, 0xFF, 0xFF });
 			Serve("1.0:101:101", AssetList("101", "101", NewRes, NewMain, list));
 			Start();
 			Assert.True(Run(() => logs.Contains("new main started: tip")));
@@ -96,18 +100,28 @@ namespace Game.Tests
 			Assert.Equal("item v2", File.ReadAllText(Path.Combine(persistent, "data", "item")));
 			Assert.Equal("skill v2", File.ReadAllText(Path.Combine(persistent, "data", "skill")));
 			Assert.Equal(NewMain, File.ReadAllBytes(Path.Combine(persistent, "luabytes", "Main")));
-			Assert.Equal("1.0:101:101", File.ReadAllText(Path.Combine(persistent, "version.txt")));
+			Assert.False(File.Exists(Path.Combine(persistent, "data", "lost")) || File.Exists(Path.Combine(persistent, "luabytes", "Bad")));
+			Assert.Equal("1.0:1:1", File.ReadAllText(Path.Combine(persistent, "version.txt")));
 			UpdateFileInfoDic saved = null;
 			Assert.True(UpdateManager.UnSerialzeToT(File.ReadAllBytes(Path.Combine(persistent, "assetlist")), ref saved));
-			Assert.Equal(new[] { "101", "101" }, new[] { saved.strResVersion, saved.strCodeVersion });
+			Assert.Equal(new[] { "1", "1" }, new[] { saved.strResVersion, saved.strCodeVersion });
+			Assert.False(saved.dicResInfo.ContainsKey("data/lost") || saved.dicLuaInfo.ContainsKey("luabytes/Bad"));
 			Assert.Equal(UpdateManager.GetMD5(NewRes["data/item"]), saved.dicResInfo["data/item"].md5);
 			Assert.Equal(1, UpdateManager.Instance.GetResLocation("data/item"));
 			Assert.Contains("正在检查资源更新...", labels);
-			Assert.Contains(labels, l => l.StartsWith("正在下载资源,共("));
+			Assert.Contains(labels, l => l.StartsWith("正在下载资源,共(") && l.Contains("/3.00M)"));
 			Assert.True(Run(() => GameObject.Find(View) == null));
 			Assert.Equal("资源加载完成", labels.Last());
-			Assert.True(Run(() => Requested("/Android/data/", "/Android/luabytes/").Length == 6));
+			Assert.True(Run(() => Requested("/Android/data/", "/Android/luabytes/").Length == 8));
 			Assert.Empty(Requested("/Android/shader/", "/Android/uipb/", "/Android/mergeconfig", "/Android/Android"));
+
+			Write(Path.Combine(served, "Android", "data", "lost"), "lost");
+			Write(Path.Combine(served, "Android", "luabytes", "Bad"), Harness.Zlib(Tip));
+			Write(Path.Combine(served, "Android", "luabytes", "Broken"), Harness.Zlib(Tip));
+			Start(again: true);
+			Assert.True(Run(() => logs.Contains("new main started: tip")));
+			Assert.Equal(new[] { "Bad", "Broken", "lost" }, Requested("/Android/data/", "/Android/luabytes/").Skip(8).Select(r => r.Split('/', '?')[3]).OrderBy(n => n));
+			Assert.Equal("1.0:101:101", File.ReadAllText(Path.Combine(persistent, "version.txt")));
 
 			int before = Requested("/Android/").Length;
 			Start(again: true);
@@ -126,6 +140,10 @@ namespace Game.Tests
 			Start();
 			Assert.True(Run(() => logs.Contains("old main started")));
 			Assert.Empty(Requested("/Android/data/", "/Android/luabytes/", "/Android/assetlist"));
+			Write(Path.Combine(persistent, "assetlist"), new byte[] { 0xFF, 0xFF });
+			Start(again: true);
+			Assert.True(Run(() => logs.Contains("old main started")));
+			Assert.DoesNotContain(logs, l => l.Contains("NullReferenceException"));
 			var answers = new List<int>();
 			foreach (string version in new[] { "1.0:100:100", "1.1:100:100", "1.0:101:100", "1.0:100:101", null })
 			{
