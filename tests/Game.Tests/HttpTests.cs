@@ -139,6 +139,9 @@ namespace Game.Tests
 			Assert.Equal(2, ReportsOf("once error"));
 			Assert.Equal(1, ReportsOf("InvalidOperationException: once exception"));
 			Assert.Equal(3, Reports().Count);
+			ClientErrorManager.Instance.SetUpload(false);
+			Debug.LogError("off error");
+			Assert.DoesNotContain("off error", List(ClientErrorDef.listFaceError).Select(d => d.strMessage));
 		}
 	}
 }

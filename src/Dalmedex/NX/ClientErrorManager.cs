@@ -55,11 +55,12 @@ namespace Dalmedex.NX {
 		}
 
 		/// <summary>
-		/// Subscribes only while uploading is on. Calling it twice adds HandleLog twice.
+		/// Subscribes only while uploading is on. Calling it twice keeps one subscription.
 		/// </summary>
 		public void OnEnable () {
 			if (m_upload)
 			{
+				Application.logMessageReceived -= HandleLog;
 				Application.logMessageReceived += HandleLog;
 			}
 		}
@@ -72,18 +73,19 @@ namespace Dalmedex.NX {
 		}
 
 		/// <summary>
-		/// Turning upload on subscribes again with no guard. Turning it off unsubscribes once.
+		/// Turning upload on subscribes once. Turning it off unsubscribes before the flag is cleared.
 		/// </summary>
 		public void SetUpload(bool upload)
 		{
-			m_upload = upload;
-			if (m_upload)
+			if (upload)
 			{
+				m_upload = upload;
 				OnEnable();
 			}
 			else
 			{
 				OnDisable();
+				m_upload = upload;
 			}
 		}
 
@@ -272,7 +274,6 @@ namespace Dalmedex.NX {
 		string HttpPost(string Url, string postDataStr) {
 			Debug.Log ("HttpPost+++++++" + Url + "?" + postDataStr);
 			
-			postDataStr = string.Empty;
 			byte[] data = Encoding.UTF8.GetBytes(postDataStr);
 			HttpWebRequest req = WebRequest.Create(Url) as HttpWebRequest;
 			req.UserAgent = @"Mozilla/5.0 (Windows NT 6.1; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/31.0.1650.63 Safari/537.36";
@@ -292,12 +293,13 @@ namespace Dalmedex.NX {
 
 			string retString = String.Empty;
 			try {
-				HttpWebResponse res = req.GetResponse() as HttpWebResponse;
-				Stream ReceiveStream = res.GetResponseStream();
-				StreamReader sr = new StreamReader(ReceiveStream, Encoding.UTF8);
-				retString = sr.ReadToEnd();
-				sr.Close();
-				ReceiveStream.Close();
+				using (HttpWebResponse res = req.GetResponse() as HttpWebResponse) {
+					Stream ReceiveStream = res.GetResponseStream();
+					StreamReader sr = new StreamReader(ReceiveStream, Encoding.UTF8);
+					retString = sr.ReadToEnd();
+					sr.Close();
+					ReceiveStream.Close();
+				}
 			} catch (Exception ex) {
 				string error = ex.Message;
 				Debug.Log("Message+++++++"+error);
@@ -310,20 +312,21 @@ namespace Dalmedex.NX {
 		
 		/// <summary>
 		/// Synchronous GET with a 3-second timeout. The parameters are appended after "?" unless
-		/// empty. Exceptions propagate to the caller.
+		/// empty. Exceptions propagate to the caller, after the response is closed.
 		/// </summary>
 		public string HttpGet(string Url, string postDataStr) {
 			HttpWebRequest req = WebRequest.Create(Url+(postDataStr==""?"":"?") + postDataStr) as HttpWebRequest;
 			req.Method = "GET";
 			req.Timeout = 3000;
 			req.ContentType = "text/html;charset=UTF-8";
-			HttpWebResponse res = req.GetResponse() as HttpWebResponse;
-			Stream ReceiveStream = res.GetResponseStream();
-			StreamReader sr = new StreamReader(ReceiveStream, Encoding.GetEncoding("utf-8"));
-			string retString = sr.ReadToEnd();
-			sr.Close();
-			ReceiveStream.Close();
-			return retString;
+			using (HttpWebResponse res = req.GetResponse() as HttpWebResponse) {
+				Stream ReceiveStream = res.GetResponseStream();
+				StreamReader sr = new StreamReader(ReceiveStream, Encoding.GetEncoding("utf-8"));
+				string retString = sr.ReadToEnd();
+				sr.Close();
+				ReceiveStream.Close();
+				return retString;
+			}
 		}
 
 		public static int NowTime()
