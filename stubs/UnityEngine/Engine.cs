@@ -26,6 +26,8 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		/// <summary>Calls made on AndroidJavaClass/AndroidJavaObject, as "Class.member".</summary>
 		public static readonly List<string> AndroidCalls = new List<string>();
+		/// <summary>What the device answers to typed Android calls, by member name.</summary>
+		public static readonly Dictionary<string, object> AndroidAnswers = new Dictionary<string, object>();
 		/// <summary>The texts of the GUI.Label calls of the last OnGUI pass.</summary>
 		public static readonly List<string> GuiLabels = new List<string>();
 
@@ -81,7 +83,7 @@ namespace UnityEngine
 		{
 			mainThread = Thread.CurrentThread.ManagedThreadId;
 			DestroyAll();
-			objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear(); AndroidCalls.Clear(); GuiLabels.Clear();
+			objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear(); AndroidCalls.Clear(); AndroidAnswers.Clear(); GuiLabels.Clear();
 			Shader.loaded.Clear(); Resources.loaded.Clear(); GUIUtility.systemCopyBuffer = "";
 			QuitRequested = false;
 			clock = Stopwatch.StartNew();

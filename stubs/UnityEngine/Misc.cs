@@ -1,8 +1,8 @@
 // Stand-in for Unity's field attributes, immediate-mode GUI pieces (GUI.Label, GUIStyle,
 // GUIUtility.systemCopyBuffer, TextEditor), UnityEngine.Events.UnityAction and the Android
 // bridge (AndroidJavaClass/AndroidJavaObject: a plain device stand-in, calls do nothing and are
-// recorded in Engine.AndroidCalls; typed calls return the type's default, or a new object
-// standing for a returned Java object).
+// recorded in Engine.AndroidCalls; typed calls return the answer set in Engine.AndroidAnswers, else
+// the type's default, or a new object standing for a returned Java object).
 using System;
 
 namespace UnityEngine
@@ -50,6 +50,7 @@ namespace UnityEngine
 		internal T Result<T>(string member)
 		{
 			Engine.AndroidCalls.Add(className + "." + member);
+			if (Engine.AndroidAnswers.TryGetValue(member, out object answer)) return (T)answer;
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(member, true);
 			return default(T);
 		}

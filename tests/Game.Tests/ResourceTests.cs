@@ -259,6 +259,7 @@ end
 				Assert.Equal("x*x", words.Replace("xbadmanx"));
 				Assert.Equal("*m", words.Replace("badm"));
 				Assert.Equal("好*好", words.Replace("好b a-d好"));
+				Assert.Equal("ok, *, ok", words.Replace("ok, bad, ok"));
 				Assert.Equal("*人", words.Replace("坏😀人人"));
 				Assert.Equal("a🚀", words.FilterEmoji("a😀🚀"));
 				var answers = new List<int>();

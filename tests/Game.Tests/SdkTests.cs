@@ -82,6 +82,8 @@ namespace Game.Tests
 				Assert.Equal(uid, (string)JsonMapper.ToObject(logs.Last().Substring(9))["uid"]);
 				JhSDKInterface.Instance.SDKCall("copyTextToClipboard", "x");
 				Assert.Equal("currentActivity.copyTextToClipboard", Engine.AndroidCalls.Last());
+				Engine.AndroidAnswers["getKeyboardHeight"] = "{\"height\" : 187.5}";
+				Assert.Equal(0.75f, KeyWordTools.Instance.GetKeyBoardHeight());
 
 				// The next start logs in with the stored account.
 				Engine.Platform = RuntimePlatform.LinuxPlayer;

@@ -105,7 +105,8 @@ namespace Dalmedex.NX
                 {
                     int n = this.QueryLen(word.Substring(1), out symbol, tree, symbolNum);
                     // Prefers a longer match further on; falls back to this node's depth, the
-                    // length of the word ending here.
+                    // length of the word ending here, and the symbols counted up to here.
+                    if (0 == n) symbol = symbolNum;
                     return 0 < n ? n : tree.depth;
                 }
                 else
@@ -134,7 +135,8 @@ namespace Dalmedex.NX
                 // Each pass consumes either one unmatched character or a whole match with its
                 // symbols; the loop always shrinks, so it ends.
                 len = this.QueryLen(word, out symbol, keyTreeB, 0);
-                if (0 == len)
+                // A symbol before a word is kept; the word is matched from the next character.
+                if (0 == len || 0 <= sym.IndexOf(word[0]))
                 {
                     builder.Append(word[0]);
                     word = word.Substring(1);
@@ -157,8 +159,8 @@ namespace Dalmedex.NX
         {
             string ret = JhSDKInterface.Instance.SDKCallWithReturn("getKeyboardHeight", null);
             JsonData result = JsonMapper.ToObject(ret);  
-            // The height is a whole number of pixels.
-            float height = (int)result["height"] * 1.0f;
+            // The height is in pixels, a whole or a fractional number.
+            float height = result["height"].IsDouble ? (float)(double)result["height"] : (int)result["height"] * 1.0f;
             // Returns the share of the screen above the keyboard, e.g. 1920 high with a 640
             // keyboard gives 0.667.
             return (Screen.height - height) / Screen.height;
