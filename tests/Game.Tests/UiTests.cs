@@ -144,6 +144,13 @@ end
 				NxNewBieEventListener.EnableNewBie(7, true);
 				Assert.Equal(new object[] { listener }, enables);
 				Assert.Same(listener, NxNewBieEventListener.GetActiveListener(7, 1));
+				// A second listener on the same key and step, destroyed, leaves the first registered and active.
+				GameObject other = new GameObject("Other");
+				other.transform.parent = panel.transform;
+				NxNewBieEventListener.RegisterNewBie(other, 7, 1, 1, null, null);
+				GameObject.Destroy(other);
+				Harness.Frames(1);
+				Assert.Same(listener, NxNewBieEventListener.GetActiveListener(7, 1));
 				Player.Command("click Mask/Target");
 				Player.Command("click Mask/Target");
 				Assert.Empty(clicks);

@@ -218,11 +218,12 @@ namespace Dalmedex.NX
 					dic = new Dictionary<int, NxNewBieEventListener> ();
 					m_dic.Add (intKey, dic);
 				}
-				// A second listener with the same key and step is only logged; the first stays
-				// registered.
+				// A second listener with the same key and step is only logged and not marked as
+				// pooled; the first stays registered.
 				try {
 					dic.Add (intStep, this);	
 				} catch (Exception) {
+					m_bInPool = false;
 					Debug.Log ("same key==intKey==" + intKey + "==" + intStep);
 				}
 			}
@@ -255,6 +256,7 @@ namespace Dalmedex.NX
 				try {
 					m_activeDic [intKey].Add (intStep, this);	
 				} catch (Exception) {
+					m_bInActivePool = false;
 					Debug.Log ("same key==intKey==" + intKey + "==" + intStep);
 				}
 			}
