@@ -55,6 +55,11 @@ namespace Game.Tests
 
 				sound.PlaySound("Effect/hit", true);
 				Func<AudioSource> looping = () => sources("Effect/hit").First(s => s.loop && s.isPlaying);
+				// A paused effect is kept through the frames until it is resumed.
+				sound.PauseSound("Effect/hit");
+				Harness.Frames(2);
+				sound.ResumeSound("Effect/hit");
+				Assert.True(looping().isPlaying);
 				sound.fltSoundVolume = 0.5f;
 				sound.EnableSound(false);
 				Assert.Equal(new[] { 0f, 0f }, new[] { looping().volume, sources("Bgm/battle")[0].volume });

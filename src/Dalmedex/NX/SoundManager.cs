@@ -62,7 +62,8 @@ namespace Dalmedex.NX
             for (int i = listSound.Count - 1; i >= 0; i--)
             {
                 GameSoundItem item = listSound [i];
-                if (!item.IsPlaying ())
+                // A paused effect is kept for ResumeSound; a finished one is freed.
+                if (!item.IsPlaying () && !item.isPause)
                 {
                     item.StopSound ();
                     item.Free ();
@@ -245,13 +246,19 @@ namespace Dalmedex.NX
         {
             if (enable)
             {
+                m_bDisabled = false;
                 fltSoundVolume = oldSoundVolume;
                 fltMusicVolume = oldMusicVolume;
             }
             else
             {
-                oldSoundVolume = fltSoundVolume;
-                oldMusicVolume = fltMusicVolume;
+                // A second call while off keeps the volumes saved by the first.
+                if (!m_bDisabled)
+                {
+                    oldSoundVolume = fltSoundVolume;
+                    oldMusicVolume = fltMusicVolume;
+                }
+                m_bDisabled = true;
 
                 fltSoundVolume = 0.0f;
                 fltMusicVolume = 0.0f;
@@ -410,6 +417,7 @@ namespace Dalmedex.NX
         private Dictionary <string, string> m_dicSoundFormat;
         private float oldSoundVolume;
         private float oldMusicVolume;
+        private bool m_bDisabled;
 
         private SoundConfiger m_soundConfig;
     }

@@ -9,6 +9,8 @@ namespace Dalmedex.NX
     {
         //无论游戏销毁与否都不被销毁
         public bool isDontDestroy = false;
+        // Paused, kept until resumed
+        public bool isPause = false;
         protected bool m_freeInPool = false;
         protected string m_soundUrl;
         protected GameObject m_gameObject;
@@ -55,6 +57,7 @@ namespace Dalmedex.NX
             if (null != audioSource)
             {
                 gameObject.SetActive(true);
+                isPause = false;
                 audioSource.volume = fltVolume;
                 audioSource.loop = bLoop;
                 audioSource.pitch = fltPitch;
@@ -93,6 +96,7 @@ namespace Dalmedex.NX
             if (null != audioSource)
             {
                 audioSource.Pause();
+                isPause = true;
             }
         }
 
@@ -101,6 +105,7 @@ namespace Dalmedex.NX
             if (null != audioSource)
             {
                 audioSource.Play();
+                isPause = false;
             }
         }
 
