@@ -129,7 +129,8 @@ namespace Game.Tests
 				ui.GetAssetObject("UIPb/Test/UITestView", (obj, parms) => got.Add((GameObject)obj));
 				ui.GetUIGameObject("UIPb/Test/UITestView", (obj, parms) => got.Add(obj), layers.uiPool, true, "p");
 				ui.GetAssetObject("UIPb/Test/Missing", (obj, parms) => got.Add((GameObject)obj));
-				Assert.True(Harness.RunUntil(() => got.Count == 3));
+				ui.GetUIGameObject("UIPb/Test/Missing", (obj, parms) => got.Add(obj));
+				Assert.True(Harness.RunUntil(() => got.Count == 4));
 				GameObject asset = got.Find(g => g && g.name == "UITestView"), view = got.Find(g => g && g != asset);
 				Assert.Contains("obj is null ,path=UIPb/Test/Missing", logs);
 				Assert.Same(layers.uiPool.transform, view.transform.parent);

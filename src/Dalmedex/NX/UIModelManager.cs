@@ -58,7 +58,9 @@ namespace Dalmedex.NX
                 if (null == instantiate) {
                     UnityEngine.Debug.Log("error:" + path);
                 }
-                instantiate.SetActive(false);
+                else {
+                    instantiate.SetActive(false);
+                }
                 call(instantiate, parms);
             }, isChangeSceneDestroy);
         }
