@@ -23,6 +23,7 @@ function MainStart()
   T.masked = NX.KeyWordTools.Instance:Replace('a😀b')
   T.style = tostring(NX.NxTweener.Style.PingPong)
   T.record = NX.RecordInterface.Instance:SDKCallWithReturn('getInfo')
+  T.inserted = require('Inserted')
   T.ok, T.err = pcall(M.LongAdd, 1)
   NX.UIModelManager.Instance:GetUIGameObject('uipb/update/uiupdateview', function(go, parms)
     local tweener = M.AddComponent(go, 'NxTweener')
@@ -35,6 +36,7 @@ function Sum(a, b) return a + b, a * b end
 function Echo(value) T.echo = value end
 function MainOnApplicationPause(paused) T.paused = paused end
 ");
+			LuaLoader.InsertLuaScript("Inserted", System.Text.Encoding.UTF8.GetBytes("return 'inserted'"));
 			try
 			{
 				Player.BuildScene();
@@ -44,6 +46,7 @@ function MainOnApplicationPause(paused) T.paused = paused end
 				Assert.Equal("ab", t["masked"]);
 				Assert.Equal("PingPong", t["style"]);
 				Assert.Equal("0", t["record"]);
+				Assert.Equal("inserted", t["inserted"]);
 				Assert.Equal(false, t["ok"]);
 				Assert.Equal("no overload for method takes '1' arguments", t["err"]);
 				GameObject go = (GameObject)t["go"];

@@ -42,6 +42,12 @@ namespace Dalmedex.NX
             {
                 fileName = fileName.Substring(0, fileName.Length - 4);
             }
+            // A script inserted under this name is read before the file.
+            byte[] script;
+            if (m_dicScript.TryGetValue(fileName, out script))
+            {
+                return script;
+            }
             fileName = Resource.ResourcePath.GetLuaFilePath(fileName);
             if (File.Exists(fileName))
             {
