@@ -64,7 +64,9 @@ namespace Dalmedex.NX
 		void OnDestroy()
 		{
 			if((onDestroy != null) && !ApplicationStart.bQuitApp){
+				current = this;
 				onDestroy();
+				current = null;
 			}
 		}
 	}

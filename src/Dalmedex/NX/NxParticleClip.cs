@@ -150,6 +150,13 @@ namespace Dalmedex.NX
 			UIPanelStatic = false;
 		}
 
+		void OnDestroy ()
+		{
+			if (null != m_panel) {
+				m_panel.onClipMove -= OnPanelClipMove;
+			}
+		}
+
         /// <summary>
         /// Adds the component if absent; the shader names apply to all instances from then on.
         /// </summary>

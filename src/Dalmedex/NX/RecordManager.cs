@@ -72,8 +72,7 @@ namespace Dalmedex.NX
             try
             {
                 CreatFile(bytes,fileName);
-                // CreatFile catches its own errors, so OnConvertOver can fire even when the write
-                // failed.
+                // CreatFile logs a failed write and throws it on, so it reaches ErrorEvent.
                 RecordCallback.Instance.OnConvertOver(fileName);
             }
             catch(System.Exception e)
@@ -118,14 +117,16 @@ namespace Dalmedex.NX
                 string fData = RecordFilePath + fileName;
                 FileInfo f = new FileInfo(fData);
                 // A file that already exists with this name is overwritten.
-                Stream stream = f.Create();
-                stream.Write(bytes, 0, bytes.Length);
-                stream.Close();
-                stream.Dispose();
+                using (Stream stream = f.Create())
+                {
+                    stream.Write(bytes, 0, bytes.Length);
+                    stream.Close();
+                }
             }
             catch (System.Exception e)
             {
                 Debug.LogError("CreatFile error:"+e);
+                throw;
             }
         }
 
