@@ -73,7 +73,14 @@ namespace Resource
                     {
                         Thread.Sleep(500);
                         OnDispose();
-                        DownFile();
+                        try
+                        {
+                            DownFile();
+                        }
+                        catch
+                        {
+                            OnDispose();
+                        }
                     }
                 }
             });
@@ -119,11 +126,10 @@ namespace Resource
                 Directory.CreateDirectory(savePath);
             }
             long urlLength = GetLength(url);
-            if (urlLength == -1)
+            while (urlLength == -1)
             {
                 Thread.Sleep(1000);
-                DownFile();
-                return;
+                urlLength = GetLength(url);
             }
             totalLength = urlLength;
             var savePathName = savePath + "/" + fileName;
@@ -156,6 +162,10 @@ namespace Resource
                         fileLength += readLength;
                         progress = (float)fileLength / (float)totalLength;
                     }
+                    else
+                    {
+                        throw new IOException("The server closed the stream before the whole file was sent");
+                    }
                 }
                 resstream.Close();
                 resstream.Dispose();
@@ -179,8 +189,7 @@ namespace Resource
         {
             if(request != null)
             {
-                request.GetResponse().GetResponseStream().Close();
-                request.GetResponse().GetResponseStream().Dispose();
+                request.Abort();
                 request = null;
             }
 

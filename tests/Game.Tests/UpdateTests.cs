@@ -167,6 +167,58 @@ namespace Game.Tests
 			Assert.DoesNotContain(logs, l => l.Contains("main started"));
 		}
 
+		/// <summary>The package download from a server that answers a GET with 503 or cuts a body short: the one retry
+		/// resumes the .temp; when the retry fails too the thread ends quietly.</summary>
+		[Fact]
+		public void ApkDownloadRetriesAFailedOrShortGet()
+		{
+			byte[] apk = new byte[4000];
+			new System.Random(5).NextBytes(apk);
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int gets = 0;
+			new Thread(() =>
+			{
+				try
+				{
+					for (;;)
+						using (TcpClient client = listener.AcceptTcpClient())
+						using (NetworkStream s = client.GetStream())
+						{
+							var reader = new StreamReader(s);
+							string head = reader.ReadLine(), line;
+							int from = 0;
+							while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+								if (line.StartsWith("Range: bytes=")) from = int.Parse(line.Substring(13).TrimEnd('-'));
+							// HEAD: the length; the 1st, 5th and 6th GET: 503; the 3rd: half of the announced body.
+							int n = head.StartsWith("GET") ? ++gets : 0, length = n == 0 ? apk.Length : n == 1 || n > 4 ? 0 : apk.Length - from;
+							byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + (length == 0 ? "503 Service Unavailable" : n == 0 ? "200 OK" : "206 Partial Content") +
+								"\r\nContent-Length: " + length + "\r\nConnection: close\r\n\r\n");
+							s.Write(header, 0, header.Length);
+							if (n > 0) s.Write(apk, from, n == 3 ? length / 2 : length);
+						}
+				}
+				catch (SocketException) { }
+			}) { IsBackground = true }.Start();
+			Harness.Restart();
+			Player.Configure(data, persistent, prefs, "Android");
+			typeof(DownApk).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/game.apk", saved = Path.Combine(persistent, "DownCache", "g.apk");
+			foreach (int round in new[] { 2, 4 })
+			{
+				DownApk.Instance.Begin(url, "g.apk");
+				Assert.True(Harness.RunUntil(() => DownApk.Instance.IsDone, 10));
+				Assert.Equal(round, gets);
+				Assert.Equal(apk, File.ReadAllBytes(saved));
+				File.Delete(saved);
+			}
+			DownApk.Instance.Begin(url, "g.apk");
+			Assert.True(Harness.RunUntil(() => gets == 6));
+			Thread.Sleep(1000);
+			Assert.False(DownApk.Instance.IsDone);
+			listener.Stop();
+		}
+
 		/// <summary>Failed whitelist and CDN requests are only logged and the game starts on the unpacked files;
 		/// with update false in apk_config the start unpacks only and asks no server.</summary>
 		[Fact]
