@@ -204,19 +204,30 @@ namespace Game.Tests
 			Player.Configure(data, persistent, prefs, "Android");
 			typeof(DownApk).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/game.apk", saved = Path.Combine(persistent, "DownCache", "g.apk");
-			foreach (int round in new[] { 2, 4 })
+			bool escaped = false;
+			UnhandledExceptionEventHandler note = (o, e) => escaped = true;
+			AppDomain.CurrentDomain.UnhandledException += note;
+			try
 			{
+				foreach (int round in new[] { 2, 4 })
+				{
+					DownApk.Instance.Begin(url, "g.apk");
+					Assert.True(Harness.RunUntil(() => DownApk.Instance.IsDone, 10));
+					Assert.Equal(round, gets);
+					Assert.Equal(apk, File.ReadAllBytes(saved));
+					File.Delete(saved);
+				}
 				DownApk.Instance.Begin(url, "g.apk");
-				Assert.True(Harness.RunUntil(() => DownApk.Instance.IsDone, 10));
-				Assert.Equal(round, gets);
-				Assert.Equal(apk, File.ReadAllBytes(saved));
-				File.Delete(saved);
+				Assert.True(Harness.RunUntil(() => gets == 6));
+				Thread.Sleep(1000);
+				Assert.False(escaped || DownApk.Instance.IsDone);
 			}
-			DownApk.Instance.Begin(url, "g.apk");
-			Assert.True(Harness.RunUntil(() => gets == 6));
-			Thread.Sleep(1000);
-			Assert.False(DownApk.Instance.IsDone);
-			listener.Stop();
+			finally
+			{
+				AppDomain.CurrentDomain.UnhandledException -= note;
+				DownApk.Instance.DestroyDown();
+				listener.Stop();
+			}
 		}
 
 		/// <summary>Failed whitelist and CDN requests are only logged and the game starts on the unpacked files;
