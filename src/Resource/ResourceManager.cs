@@ -174,13 +174,13 @@ namespace Resource
             foreach (KeyValuePair<string, AssetBundleLoader> kv in m_dicLoader)
             {
                 // Clears every reference count; only loaders whose AutoUnload returns false are
-                // kept.
+                // kept, but not one whose load was stopped above, so a later request loads it anew.
                 kv.Value.intRefCount = 0;
                 if (isForceUnLoad)
                 {
                     kv.Value.isUnload = true;
                 }
-                if (!kv.Value.AutoUnload(false))
+                if (AssetBundleLoader.LoadState.Loading != kv.Value.loadState && !kv.Value.AutoUnload(false))
                 {
                     dicTemp.Add(kv.Key, kv.Value);
                 }

@@ -209,7 +209,7 @@ end
 		}
 
 		/// <summary>At most intLoaderLimit+1 loads at once, the rest queued (once each) and started as
-		/// loads finish; UnloadUnusedAssets drops the queue and its callbacks and frees the slots.</summary>
+		/// loads finish; UnloadUnusedAssets drops the queue and its callbacks, frees the slots and lets a stopped load start again.</summary>
 		[Fact]
 		public void LoaderLimitQueuesTheRest()
 		{
@@ -234,6 +234,13 @@ end
 				Assert.Equal(5, got.Count);
 				rm.Load("Atlas/Common", (obj, parms) => got.Add(obj.name));
 				Assert.True(Harness.RunUntil(() => got.Count == 6));
+
+				// A load that UnloadUnusedAssets stops midway starts again on the next request.
+				rm.Load("Icon/Goods/sword", (obj, parms) => got.Add(obj.name), null, false);
+				Assert.True(Harness.RunUntil(() => Bundles.Loaders()["icon/goods/sword"].loadState == AssetBundleLoader.LoadState.Loading));
+				rm.UnloadUnusedAssets();
+				rm.Load("Icon/Goods/sword", (obj, parms) => got.Add(obj.name));
+				Assert.True(Harness.RunUntil(() => got.Count == 7, 5));
 			}
 			finally
 			{
