@@ -69,6 +69,11 @@ namespace Resource
         {
             get
             {
+                // The manifest bundle is named after the platform folder that streamingFilePath uses.
+                if (Application.platform == RuntimePlatform.IPhonePlayer)
+                {
+                    return "IOS";
+                }
                 return "Android"; 
             }
         }
