@@ -251,6 +251,12 @@ namespace Resource
                 m_loadState = LoadState.None;
                 return true;
             }
+            if (null == m_bundle && null != www)
+            {
+                // A failed load, or data that is no bundle, leaves no bundle; the request is disposed all the same.
+                www.Dispose();
+                www = null;
+            }
             m_isCache = false;
             return false;
         }
@@ -379,6 +385,12 @@ namespace Resource
                 www = null;
                 m_loadState = LoadState.None;
                 return true;
+            }
+            if (null == m_bundle && null != www)
+            {
+                // A failed load, or data that is no bundle, leaves no bundle; the request is disposed all the same.
+                www.Dispose();
+                www = null;
             }
             m_isCache = false;
             return false;
