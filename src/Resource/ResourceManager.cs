@@ -391,7 +391,7 @@ namespace Resource
                 loader.listDeps.Add(tempLoader);
                 if (AssetBundleLoader.LoadState.Unload == tempLoader.loadState)
                 {
-                    yield return StartCoroutine(tempLoader.LoadAsync());
+                    yield return StartCoroutine(tempLoader.LoadAsync(OnLoaderLoaded));
                 }
                 else
                 {

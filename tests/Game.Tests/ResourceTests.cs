@@ -150,7 +150,7 @@ end
 		internal const string Idle = "function MainStart() print('main started') end";
 
 		/// <summary>Reference counts, dependencies counted and released with their bundle, mergeconfig,
-		/// a missing bundle, Cache, bForce and UnloadUnusedAssets.</summary>
+		/// a missing bundle, Cache, bForce and UnloadUnusedAssets; a bundle asked for with one that depends on it.</summary>
 		[Fact]
 		public void CountsDependenciesCacheAndForce()
 		{
@@ -201,6 +201,11 @@ end
 				rm.UnloadUnusedAssets();
 				Assert.Null(ShaderManager.Instance.GetShader("nx_ui_gray"));
 				Assert.False(ResourceManager.isForceUnLoad);
+
+				// A bundle asked for in the frame that a bundle depending on it is asked for gets its callback too.
+				rm.Load("Atlas/Common", keep);
+				rm.Load("UIPb/Test/UITestView", keep);
+				Assert.True(Harness.RunUntil(() => got.Count == 10, 5));
 			}
 			finally
 			{
