@@ -150,7 +150,7 @@ end
 		internal const string Idle = "function MainStart() print('main started') end";
 
 		/// <summary>Reference counts, dependencies counted and released with their bundle, mergeconfig,
-		/// a missing bundle, Cache, bForce and UnloadUnusedAssets.</summary>
+		/// a missing bundle, Cache, bForce and UnloadUnusedAssets; a bundle asked for with one that depends on it.</summary>
 		[Fact]
 		public void CountsDependenciesCacheAndForce()
 		{
@@ -201,6 +201,11 @@ end
 				rm.UnloadUnusedAssets();
 				Assert.Null(ShaderManager.Instance.GetShader("nx_ui_gray"));
 				Assert.False(ResourceManager.isForceUnLoad);
+
+				// A bundle asked for in the frame that a bundle depending on it is asked for gets its callback too.
+				rm.Load("Atlas/Common", keep);
+				rm.Load("UIPb/Test/UITestView", keep);
+				Assert.True(Harness.RunUntil(() => got.Count == 10, 5));
 			}
 			finally
 			{
@@ -209,7 +214,7 @@ end
 		}
 
 		/// <summary>At most intLoaderLimit+1 loads at once, the rest queued (once each) and started as
-		/// loads finish; UnloadUnusedAssets drops the queue and its callbacks and frees the slots.</summary>
+		/// loads finish; UnloadUnusedAssets drops the queue and its callbacks, frees the slots and lets a stopped load start again.</summary>
 		[Fact]
 		public void LoaderLimitQueuesTheRest()
 		{
@@ -234,6 +239,13 @@ end
 				Assert.Equal(5, got.Count);
 				rm.Load("Atlas/Common", (obj, parms) => got.Add(obj.name));
 				Assert.True(Harness.RunUntil(() => got.Count == 6));
+
+				// A load that UnloadUnusedAssets stops midway starts again on the next request.
+				rm.Load("Icon/Goods/sword", (obj, parms) => got.Add(obj.name), null, false);
+				Assert.True(Harness.RunUntil(() => Bundles.Loaders()["icon/goods/sword"].loadState == AssetBundleLoader.LoadState.Loading));
+				rm.UnloadUnusedAssets();
+				rm.Load("Icon/Goods/sword", (obj, parms) => got.Add(obj.name));
+				Assert.True(Harness.RunUntil(() => got.Count == 7, 5));
 			}
 			finally
 			{
