@@ -396,10 +396,12 @@ namespace Resource
             if (byteMd5Local == null)
             {
                 Debug.Log("load local assetList fail! 1");
+                cacheMd5Loader.Unload(true);
             }
             else if (byteMd5Local.Length == 0)
             {
                 Debug.Log("load local assetList fail! 2");
+                cacheMd5Loader.Unload(true);
             }
             else
             {
