@@ -12,7 +12,7 @@ using Debug = UnityEngine.Debug;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 7 and 8: HttpMgr from Lua and the client error reports, against stubs/UpdateServer on a free loopback port.</summary>
+	/// <summary>HttpMgr from Lua and the client error reports, against stubs/UpdateServer on a free loopback port.</summary>
 	public class HttpTests : IDisposable
 	{
 		readonly int port = Harness.FreePort();
@@ -72,7 +72,7 @@ namespace Game.Tests
 		static List<LoginData> List(string key) =>
 			((ClientErrorProxy)AppFacde.Instance.RetrieveProxy(AppFacde.ClientError)).data.TryGetValue(key, out List<LoginData> list) ? list : new List<LoginData>();
 
-		/// <summary>Job 7: HttpMgr.Get/Post from Lua call back (true, body), and (false, nil) on a 404 and on a refused port.</summary>
+		/// <summary>HttpMgr.Get/Post from Lua call back (true, body), and (false, nil) on a 404 and on a refused port.</summary>
 		[Fact]
 		public void HttpMgrGetAndPostFromLuaCallBack()
 		{
@@ -86,7 +86,7 @@ namespace Game.Tests
 			Assert.Contains("a=1&b=中文", Posted());
 		}
 
-		/// <summary>Job 8: errors logged from Lua are posted once each with faceRoledata's fields (defaults for the missing ones) and the sign; SendLogList posts them again.</summary>
+		/// <summary>Errors logged from Lua are posted once each with faceRoledata's fields (defaults for the missing ones) and the sign; SendLogList posts them again.</summary>
 		[Fact]
 		public void ErrorsFromLuaArePostedOnceSignedAndResent()
 		{

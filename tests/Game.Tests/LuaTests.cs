@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	public class LuaTests
 	{
-		/// <summary>Issue 3: Main.lua calls the wraps registered by LuaBinder, passes a Lua function as a
+		/// <summary>Main.lua calls the wraps registered by LuaBinder, passes a Lua function as a
 		/// delegate, and LuaManager calls back into Lua.</summary>
 		[Fact]
 		public void MainLuaCallsWrapsAndLuaManagerCallsBack()

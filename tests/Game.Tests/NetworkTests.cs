@@ -16,7 +16,7 @@ namespace Game.Tests
 {
 	public class NetworkTests
 	{
-		/// <summary>Job 6: a script connects the program's own GameNetWork (GameNetWork.Instance) to the stand-in game server,
+		/// <summary>A script connects the program's own GameNetWork (GameNetWork.Instance) to the stand-in game server,
 		/// sends two commands and reads the echoes, delivered by ApplicationStart's frame loop; the program's quit ends the
 		/// connection through GameNetWork.Clear.</summary>
 		[Fact]

@@ -1,4 +1,4 @@
-// Job 12 and LayerManager: the model, icon and UI pools on the bundles of Bundles (ResourceTests.cs),
+// The model, icon and UI pools and LayerManager on the bundles of Bundles (ResourceTests.cs),
 // after the PC start, through the frame loop.
 using System;
 using System.Collections.Generic;

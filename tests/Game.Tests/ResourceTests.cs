@@ -1,4 +1,4 @@
-// Jobs 4, 5 and 12 from Lua: asset bundles (stand-in format: zip archives) made at run time in a
+// From Lua: asset bundles (stand-in format: zip archives) made at run time in a
 // copy of Assets, as a new user's content would be; ResourceManager's rules; the banned-word filter.
 using System;
 using System.Collections.Generic;
@@ -102,7 +102,7 @@ namespace Game.Tests
 
 	public class ResourceTests
 	{
-		/// <summary>Jobs 4, 5, 12 from Lua: a UI prefab (UIModelManager) and an icon in its UITexture
+		/// <summary>From Lua: a UI prefab (UIModelManager) and an icon in its UITexture
 		/// (IconModelPool) from bundles, a chat line filtered; the counts fall to zero after the unloads.</summary>
 		[Fact]
 		public void MainLuaLoadsUiAndIconAndFiltersChat()

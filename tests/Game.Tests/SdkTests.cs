@@ -40,7 +40,7 @@ namespace Game.Tests
 			"for _, n in ipairs({'LoginSus', 'LogOut', 'PayBack', 'ShowExitUI'}) do SDKCallback[n] = function(s) print(n .. ' ' .. s) end end\n" +
 			"function MainStart() print('main start ' .. tostring(Dalmedex.NX.KeyWordTools.Instance:GetKeyBoardHeight() == 1)) end\n";
 
-		/// <summary>Job 9: the SDK bridge on the PC answers through JhSDKCallback to SDKCallback; Escape is exit; Android without SDK; the account kept for the next start.</summary>
+		/// <summary>The SDK bridge on the PC answers through JhSDKCallback to SDKCallback; Escape is exit; Android without SDK; the account kept for the next start.</summary>
 		[Fact]
 		public void SdkCallsReachSdkCallbackInLua()
 		{
@@ -102,7 +102,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 10: old clips cleared at start; a clip written and read back from Lua; a missing clip is an upload error; RecordInterface on the PC.</summary>
+		/// <summary>Old clips cleared at start; a clip written and read back from Lua; a missing clip is an upload error; RecordInterface on the PC.</summary>
 		[Fact]
 		public void RecordsRoundTripThroughRecordCallback()
 		{
@@ -132,7 +132,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 13: BackToLogin from Lua tears down the Lua state, updates again and starts Main.lua in a new state, twice.</summary>
+		/// <summary>BackToLogin from Lua tears down the Lua state, updates again and starts Main.lua in a new state, twice.</summary>
 		[Fact]
 		public void BackToLoginRestartsLuaTwice()
 		{

@@ -1,4 +1,4 @@
-// Job 11: SoundManager and GameSoundPool on Sound/... bundles of .wav clips (made by Bundles in
+// SoundManager and GameSoundPool on Sound/... bundles of .wav clips (made by Bundles in
 // ResourceTests.cs), updated by ApplicationStart in the real frame loop after the PC start.
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		/// <summary>Job 1: the PC start through ApplicationStart, the update view, the modules and Main.lua, then quit.</summary>
+		/// <summary>The PC start through ApplicationStart, the update view, the modules and Main.lua, then quit.</summary>
 		[Fact]
 		public void PcStartRunsMainLuaAndQuitTearsDown()
 		{

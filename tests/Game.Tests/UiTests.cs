@@ -48,7 +48,7 @@ function MainStart()
 end
 ";
 
-		/// <summary>Job 14/15 from Lua: a panel, label and button built through CSToLuaInterManager, a click binding, TweenLabelShow, NxTweener, NxActiveEventListener and the ping.</summary>
+		/// <summary>From Lua: a panel, label and button built through CSToLuaInterManager, a click binding, TweenLabelShow, NxTweener, NxActiveEventListener and the ping.</summary>
 		[Fact]
 		public void LuaBuildsPanelThroughHelpersAndClickRunsItsFunction()
 		{

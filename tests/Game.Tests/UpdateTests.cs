@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 2 and 3: the Android start with hot update, the new-app download and on-demand modules against stubs/UpdateServer.</summary>
+	/// <summary>The Android start with hot update, the new-app download and on-demand modules against stubs/UpdateServer.</summary>
 	public class UpdateTests : IDisposable
 	{
 		const string View = "UI Root/UIUpdateView(Clone)";
@@ -72,7 +72,7 @@ namespace Game.Tests
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		/// <summary>Job 2, result 2, from the shipped files: whitelist and CDN requests, first-run unpack, the files that
+		/// <summary>Result 2, from the shipped files: whitelist and CDN requests, first-run unpack, the files that
 		/// are new or changed against the shipped assetlist downloaded and saved (a missing resource and Lua files that
 		/// are not zlib data logged, and the versions kept), the new Main.lua started; the next start fetches only the
 		/// failed files, the one after it downloads nothing.</summary>
@@ -274,7 +274,7 @@ namespace Game.Tests
 			Assert.Equal(before, Requested("").Length);
 		}
 
-		/// <summary>Job 3: DownModules fetches a module's missing files and answers 1 (0 for an unknown key or a failed
+		/// <summary>DownModules fetches a module's missing files and answers 1 (0 for an unknown key or a failed
 		/// download); CheckUpdate downloads a newer resource version and calls back.</summary>
 		[Fact]
 		public void ModulesDownloadWhatIsMissing()
