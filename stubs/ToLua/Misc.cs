@@ -1,5 +1,5 @@
 // Stand-in for tolua's LuaLooper, LuaFileUtils, LuaCoroutine and its attributes
-// (MonoPInvokeCallbackAttribute, NoToLuaAttribute), and the Debugger namespace the code imports.
+// (MonoPInvokeCallbackAttribute, NoToLuaAttribute).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -117,10 +117,4 @@ function Yield(o) return pause(4, o) end";
             resume.Dispose();
         }
     }
-}
-
-namespace Debugger
-{
-    // The game imports this namespace (tolua's Debugger); nothing in it is used.
-    static class Marker { }
 }
