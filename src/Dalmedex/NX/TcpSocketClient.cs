@@ -269,7 +269,7 @@ namespace Dalmedex.NX
 
                     // Connected before 101 is queued, so a handler may send as soon as it gets it.
                     m_connectState = ConnectState.Connected;
-                    SendSelfReceiveMessage(101, "Sus");
+                    SendSelfReceiveMessage(Protocal.Connect, "Sus");
 
                     UnityEngine.Debug.Log(string.Format("@net Connected ip={0},prot={1}", m_strIp, m_intPort));
                 }
@@ -325,16 +325,16 @@ namespace Dalmedex.NX
             switch (dis)
             {
                 case DisType.Exception:
-                    cmd = 102;
+                    cmd = Protocal.Exception;
                     break;
                 case DisType.Disconnect:
-                    cmd = 103;
+                    cmd = Protocal.Disconnect;
                     break;
                 case DisType.ConnectTimeOut:
-                    cmd = 104;
+                    cmd = Protocal.ConnectTimeOut;
                     break;
                 default:
-                    cmd = 103;
+                    cmd = Protocal.Disconnect;
                     break;
             }
 
