@@ -258,15 +258,15 @@ namespace Dalmedex.NX
         /// <summary>
         /// A new item starts busy and is not in any list. It enters the pool only when freed.
         /// </summary>
-        private GameSoundItem InstantiateModel(AudioClip clip, string parms,bool isDonDestroy = true)
+        private GameSoundItem InstantiateModel(AudioClip clip, string soundUrl,bool isDonDestroy = true)
         {
             if (clip == null)
             {
-                Debug.LogError("Not Find Sound ===" + parms);
+                Debug.LogError("Not Find Sound ===" + soundUrl);
                 return null;
             }
 
-            GameSoundItem tempModel = new GameSoundItem(parms);
+            GameSoundItem tempModel = new GameSoundItem(soundUrl);
             tempModel.audioSource.clip = clip;
             tempModel.soundPool = this;
             tempModel.freeInPool = false;
