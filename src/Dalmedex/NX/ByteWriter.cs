@@ -46,7 +46,7 @@ namespace Dalmedex.NX
         {
             Seek (0, SeekOrigin.Begin);
             byte[] arr = new byte[m_intLength];
-            Read (arr, 0, (int)m_intLength);
+            Read (arr, 0, m_intLength);
             Seek (0, SeekOrigin.Begin);
             m_intLength = 0;
             return arr;
