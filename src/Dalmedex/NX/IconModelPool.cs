@@ -96,7 +96,7 @@ namespace Dalmedex.NX
                 }
 
                 autoTex = NxAutoTexture.Get(uitexture, path, true);
-                Resource.ResourceManager.Instance.Load(path, delegate (Object obj, object parms2)
+                Resource.ResourceManager.Instance.Load(path, delegate (Object obj, object parms)
                 {
                     // A newer request has retargeted this texture since the load started, so this
                     // result is dropped and unloaded instead of overwriting the newer one.
