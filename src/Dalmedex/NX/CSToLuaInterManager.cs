@@ -103,10 +103,9 @@ namespace Dalmedex.NX
         /// <summary>
         /// Hashes the UTF-8 bytes and returns 32 lower-case hex characters.
         /// </summary>
-        public static string GetMD5(string str1)
+        public static string GetMD5(string str)
         {
 
-            string str = str1;
             MD5 md5 = MD5.Create();
             byte[] result = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
             StringBuilder sb = new StringBuilder();
