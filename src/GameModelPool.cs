@@ -176,16 +176,16 @@ public class GameModelPool
 		// never block a request.
 		if (0 < intMaxPool)
 		{
-			int num = 0;
+			int busyCount = 0;
 			for (int i = 0; i < outList.Count; i++)
 			{
 				if (!outList[i].freeInPool)
 				{
-					num++;
+					busyCount++;
 				}
 			}
 
-			if (num >= intMaxPool)
+			if (busyCount >= intMaxPool)
 			{
 				return false;
 			}
