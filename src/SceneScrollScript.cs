@@ -383,7 +383,7 @@ public class SceneScrollScript : MonoBehaviour
    private void OnPositionChange()
    {
       Vector3 pos = position;
-      int intState = 0;
+      int intState = PosMidle;
       switch (moveMent)
       {
          case Movement.Horizontal:
