@@ -156,7 +156,7 @@ public class Dalmedex_NX_TweenLabelShowWrap
 			Dalmedex.NX.TweenLabelShow tweenLabelShow = (Dalmedex.NX.TweenLabelShow)obj;
 			float d = tweenLabelShow.delay;
 			// Widening float to double is exact, so Lua sees the stored value unchanged.
-			LuaDLL.lua_pushnumber(L, (double)d);
+			LuaDLL.lua_pushnumber(L, d);
 			result = 1;
 		}
 		catch (Exception e)
@@ -176,7 +176,7 @@ public class Dalmedex_NX_TweenLabelShowWrap
 			obj = ToLua.ToObject(L, 1);
 			Dalmedex.NX.TweenLabelShow tweenLabelShow = (Dalmedex.NX.TweenLabelShow)obj;
 			float d = tweenLabelShow.fltGap;
-			LuaDLL.lua_pushnumber(L, (double)d);
+			LuaDLL.lua_pushnumber(L, d);
 			result = 1;
 		}
 		catch (Exception e)
