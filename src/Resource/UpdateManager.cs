@@ -29,8 +29,8 @@ namespace Resource
 
         public static void CreateFile(string path, byte[] bytes)
         {
-            string str = path.Substring(0, path.LastIndexOf("/"));
-            DirectoryInfo directoryInfo = new DirectoryInfo(str);
+            string directoryPath = path.Substring(0, path.LastIndexOf("/"));
+            DirectoryInfo directoryInfo = new DirectoryInfo(directoryPath);
             if (!directoryInfo.Exists)
             {
                 directoryInfo.Create();
@@ -57,14 +57,14 @@ namespace Resource
         {
             string[] files = Directory.GetFiles(path);
             string[] directories = Directory.GetDirectories(path);
-            foreach (string str in files)
+            foreach (string file in files)
             {
-                File.SetAttributes(str, FileAttributes.Normal);
-                File.Delete(str);
+                File.SetAttributes(file, FileAttributes.Normal);
+                File.Delete(file);
             }
-            foreach (string str2 in directories)
+            foreach (string directory in directories)
             {
-                DeleteAllFile(str2, true);
+                DeleteAllFile(directory, true);
             }
             if (deleRoot)
             {
