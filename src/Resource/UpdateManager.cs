@@ -800,8 +800,7 @@ namespace Resource
             }
             try
             {
-                object obj2 = RuntimeTypeModel.Default.Deserialize(new MemoryStream(buffer), null, typeof(T));
-                tObj = (T)obj2;
+                tObj = (T)RuntimeTypeModel.Default.Deserialize(new MemoryStream(buffer), null, typeof(T));
             }
             catch
             {
