@@ -43,7 +43,7 @@ namespace Resource
             }
         }
 
-        public override IEnumerator LoadAsync(OnLoaderLoaded onCall = null, int type = -1)
+        public override IEnumerator LoadAsync(OnLoaderLoaded onCall = null, int type = LoadType.Default)
         {
             if (m_loadState == LoadState.None)
             {
@@ -80,7 +80,7 @@ namespace Resource
             }
         }
 
-        public override IEnumerator Load(OnLoaderLoaded onCall = null, int type = -1)
+        public override IEnumerator Load(OnLoaderLoaded onCall = null, int type = LoadType.Default)
         {
             if (m_loadState == LoadState.None)
             {
@@ -190,7 +190,7 @@ namespace Resource
             get { return www == null ? null : www.text; }
         }
         
-        public override IEnumerator LoadAsync(OnLoaderLoaded onCall = null, int type = -1)
+        public override IEnumerator LoadAsync(OnLoaderLoaded onCall = null, int type = LoadType.Default)
         {
             if (m_loadState == LoadState.None)
             {
@@ -324,7 +324,7 @@ namespace Resource
 
 
 
-        public override IEnumerator LoadAsync(OnLoaderLoaded onCall = null, int type = -1)
+        public override IEnumerator LoadAsync(OnLoaderLoaded onCall = null, int type = LoadType.Default)
         {
             if (m_loadState == LoadState.None)
             {
