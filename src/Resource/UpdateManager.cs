@@ -220,7 +220,7 @@ namespace Resource
                 {
                     string downloadFilePath = ResourcePath.GetServerFilePath(fileInfo.name, fileInfo.md5);
                     ABWwwLoader loader = new ABWwwLoader(downloadFilePath, true, true);
-                    yield return base.StartCoroutine(loader.LoadAsync(null, -1));
+                    yield return base.StartCoroutine(loader.LoadAsync(null, AssetBundleLoader.LoadType.Default));
                     if (loader.bytes == null || loader.bytes.Length == 0)
                     {
                         onDownEnd(0);
@@ -259,7 +259,7 @@ namespace Resource
         protected IEnumerator DeComposeResource()
         {
             ABWwwLoader streamVesLoader = new ABWwwLoader("version.txt", false, true);
-            yield return base.StartCoroutine(streamVesLoader.LoadAsync(null, 0));
+            yield return base.StartCoroutine(streamVesLoader.LoadAsync(null, AssetBundleLoader.LoadType.Stream));
             string strLocalVersion = streamVesLoader.text;
             streamVesLoader.Unload(true);
             streamVesLoader = null;
@@ -273,7 +273,7 @@ namespace Resource
                 Debug.Log("first load game!:" + streamMd5 + ":" + prefsMd5 + ":" + ResourcePath.ExitsLocalFile("assetlist") + ":" + ResourcePath.ExitsLocalFile("version.txt"));
                 DeleteAllFile(ResourcePath.localFilePath);
                 ABWwwLoader streamLuaLoader = new ABWwwLoader("lua/lua", false, true);
-                yield return base.StartCoroutine(streamLuaLoader.LoadAsync(null, 0));
+                yield return base.StartCoroutine(streamLuaLoader.LoadAsync(null, AssetBundleLoader.LoadType.Stream));
                 TextAsset[] luaAsset = streamLuaLoader.LoadAllAssets<TextAsset>();
                 m_updateStateMVo.m_totalUncompressSize = luaAsset.Length;
                 float fltTime = Time.realtimeSinceStartup;
@@ -286,7 +286,7 @@ namespace Resource
                 streamLuaLoader.Unload(true);
                 Debug.Log("copy lua:" + (Time.realtimeSinceStartup - fltTime));
                 ABWwwLoader streamMd5Loader = new ABWwwLoader("assetlist", false, true);
-                yield return base.StartCoroutine(streamMd5Loader.LoadAsync(null, 0));
+                yield return base.StartCoroutine(streamMd5Loader.LoadAsync(null, AssetBundleLoader.LoadType.Stream));
                 CreateFile(ResourcePath.GetDecompressFilePath("version.txt"), strLocalVersion);
                 CreateFile(ResourcePath.GetDecompressFilePath("assetlist"), streamMd5Loader.MainAsset<TextAsset>().bytes);
                 streamMd5Loader.Unload(true);
@@ -299,7 +299,7 @@ namespace Resource
         protected IEnumerator OnCompareVersion(Action<int> oncall, bool isFirst)
         {
             ABWwwLoader cacheResLoader = new ABWwwLoader("version.txt", false, true);
-            yield return base.StartCoroutine(cacheResLoader.LoadAsync(null, 1));
+            yield return base.StartCoroutine(cacheResLoader.LoadAsync(null, AssetBundleLoader.LoadType.Cache));
             string strLocalVersion = cacheResLoader.text;
             cacheResLoader.Unload(true);
             cacheResLoader = null;
@@ -311,7 +311,7 @@ namespace Resource
             else
             {
                 ABWwwLoader serverVesLoder = new ABWwwLoader(ResourcePath.GetServerFilePath("version.txt"), true, true);
-                yield return base.StartCoroutine(serverVesLoder.LoadAsync(null, -1));
+                yield return base.StartCoroutine(serverVesLoder.LoadAsync(null, AssetBundleLoader.LoadType.Default));
                 string strServerRes = serverVesLoder.text;
                 serverVesLoder.Unload(true);
                 serverVesLoder = null;
@@ -348,7 +348,7 @@ namespace Resource
         protected IEnumerator InitAssetMd5Info()
         {
             ABWwwLoader cacheMd5Loader = new ABWwwLoader("assetlist", false, true);
-            yield return base.StartCoroutine(cacheMd5Loader.LoadAsync(null, 1));
+            yield return base.StartCoroutine(cacheMd5Loader.LoadAsync(null, AssetBundleLoader.LoadType.Cache));
             byte[] objTxtLocal = cacheMd5Loader.bytes;
             cacheMd5Loader.Unload(true);
             cacheMd5Loader = null;
@@ -372,7 +372,7 @@ namespace Resource
         protected IEnumerator InitMaifestInfo()
         {
             ABFileLoader mergeLoader = new ABFileLoader("mergeConfig", true);
-            yield return base.StartCoroutine(mergeLoader.LoadAsync(null, -1));
+            yield return base.StartCoroutine(mergeLoader.LoadAsync(null, AssetBundleLoader.LoadType.Default));
             MergeResConfigB data = null;
             UnSerialzeToT<MergeResConfigB>(mergeLoader.MainAsset<TextAsset>().bytes, ref data);
             if (data != null)
@@ -381,7 +381,7 @@ namespace Resource
             }
             mergeLoader.Unload(true);
             ABFileLoader mainfestLoader = new ABFileLoader(ResourcePath.strManifestFile, false);
-            yield return base.StartCoroutine(mainfestLoader.LoadAsync(null, -1));
+            yield return base.StartCoroutine(mainfestLoader.LoadAsync(null, AssetBundleLoader.LoadType.Default));
             m_mainfest = mainfestLoader.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
             mainfestLoader.Unload(false);
             mainfestLoader = null;
@@ -391,7 +391,7 @@ namespace Resource
         {
             m_updateStateMVo.m_updateState = UpdateState.CheckUpdate;
             ABWwwLoader cacheMd5Loader = new ABWwwLoader("assetlist", false, true);
-            yield return base.StartCoroutine(cacheMd5Loader.LoadAsync(null, 1));
+            yield return base.StartCoroutine(cacheMd5Loader.LoadAsync(null, AssetBundleLoader.LoadType.Cache));
             byte[] byteMd5Local = cacheMd5Loader.bytes;
             if (byteMd5Local == null)
             {
@@ -409,7 +409,7 @@ namespace Resource
                 cacheMd5Loader.Unload(true);
                 cacheMd5Loader = null;
                 ABWwwLoader serverMd5Loder = new ABWwwLoader(ResourcePath.GetServerFilePath("assetlist"), true, true);
-                yield return base.StartCoroutine(serverMd5Loder.LoadAsync(null, -1));
+                yield return base.StartCoroutine(serverMd5Loder.LoadAsync(null, AssetBundleLoader.LoadType.Default));
                 TextAsset objTxtServer = serverMd5Loder.MainAsset<TextAsset>();
                 if (null == objTxtServer)
                 {
@@ -429,7 +429,7 @@ namespace Resource
                     serverMd5Loder.Unload(true);
                     serverMd5Loder = null;
                     ABWwwLoader serverVesLoder = new ABWwwLoader(ResourcePath.GetServerFilePath("version.txt"), true, true);
-                    yield return base.StartCoroutine(serverVesLoder.LoadAsync(null, -1));
+                    yield return base.StartCoroutine(serverVesLoder.LoadAsync(null, AssetBundleLoader.LoadType.Default));
                     string strServerVes = serverVesLoder.text;
                     serverVesLoder.Unload(true);
                     serverVesLoder = null;
@@ -542,7 +542,7 @@ namespace Resource
                                     string downloadFileName = file.name;
                                     string downloadFilePath = ResourcePath.GetServerFilePath(file.name, file.md5);
                                     ABWwwLoader loader = new ABWwwLoader(downloadFilePath, true, true);
-                                    yield return base.StartCoroutine(loader.LoadAsync(null, -1));
+                                    yield return base.StartCoroutine(loader.LoadAsync(null, AssetBundleLoader.LoadType.Default));
                                     try
                                     {
                                         CheckRelativeFileName(downloadFileName);
@@ -600,7 +600,7 @@ namespace Resource
                                     string downloadFileName = file.name;
                                     string downloadFilePath = ResourcePath.GetServerFilePath(file.name, file.md5);
                                     ABWwwLoader loader = new ABWwwLoader(downloadFilePath, true, true);
-                                    yield return base.StartCoroutine(loader.LoadAsync(null, -1));
+                                    yield return base.StartCoroutine(loader.LoadAsync(null, AssetBundleLoader.LoadType.Default));
                                     byte[] luaBytes = null;
                                     try
                                     {
@@ -664,7 +664,7 @@ namespace Resource
 
         public IEnumerator StartLoadOrDownload(AssetBundleLoader loader, Action<AssetBundleLoader> callback = null, bool isUnloadBundle = true)
         {
-            yield return base.StartCoroutine(loader.LoadAsync(null, -1));
+            yield return base.StartCoroutine(loader.LoadAsync(null, AssetBundleLoader.LoadType.Default));
             if (callback != null)
             {
                 callback(loader);
