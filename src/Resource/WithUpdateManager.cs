@@ -156,7 +156,7 @@ namespace Resource
             w.Dispose();
             ABWwwLoader streamVesLoader = new ABWwwLoader(versionFileName, false, true);
             // Reads the bundled version file, which is sent as the ver parameter below.
-            yield return StartCoroutine(streamVesLoader.LoadAsync(null, 0));
+            yield return StartCoroutine(streamVesLoader.LoadAsync(null, AssetBundleLoader.LoadType.Stream));
             string strVersion = streamVesLoader.text;
             streamVesLoader.Unload();
             streamVesLoader = null;
