@@ -140,7 +140,7 @@ namespace Resource
             if (m_dicResVesData.ContainsKey(abName))
             {
                 UpdateFileInfo info = m_dicResVesData[abName];
-                return (info.location & 1);
+                return (info.location & UpdateFileTag.InLocalPath);
             }
             if (File.Exists(ResourcePath.GetDecompressFilePath(abName)))
             {
@@ -241,7 +241,7 @@ namespace Resource
                         yield break;
                     }
                     loader.Unload(true);
-                    fileInfo.location = fileInfo.location | 1;//文件已被解压到本地
+                    fileInfo.location = fileInfo.location | UpdateFileTag.InLocalPath;//文件已被解压到本地
                     m_dicResVesData.Add(fileInfo.name, fileInfo);
                     Debug.Log("res load:" + fileInfo.name);
                 }
@@ -477,7 +477,7 @@ namespace Resource
                                     }
                                     else
                                     {
-                                        if (0 == (2 & serverFile.location))
+                                        if (0 == (UpdateFileTag.DynLoad & serverFile.location))
                                         {
                                             downResList.Add(serverFile);
                                             m_updateStateMVo.m_totalUpdateSize += serverFile.size;
@@ -551,7 +551,7 @@ namespace Resource
                                             throw new IOException("no bytes");
                                         }
                                         CreateFile(ResourcePath.GetDecompressFilePath(downloadFileName), loader.bytes);
-                                        file.location = file.location | 1;
+                                        file.location = file.location | UpdateFileTag.InLocalPath;
                                         m_dicResVesData.Add(file.name, file);
                                     }
                                     catch (Exception exception)
@@ -611,7 +611,7 @@ namespace Resource
                                             throw new IOException("decompress fail");
                                         }
                                         CreateFile(ResourcePath.GetDecompressFilePath(downloadFileName), luaBytes);
-                                        file.location = file.location | 1;
+                                        file.location = file.location | UpdateFileTag.InLocalPath;
                                         m_dicLuaVesData.Add(file.name, file);
                                     }
                                     catch (Exception exception)
