@@ -25,9 +25,9 @@ public class Dalmedex_NX_LuaToCsInterfaceWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// The constructor accepts only zero arguments. Any argument raises a Lua error.
-			if (num == 0)
+			if (count == 0)
 			{
 				Dalmedex.NX.LuaToCsInterface instance = new Dalmedex.NX.LuaToCsInterface();
 				ToLua.PushObject(L, instance);

@@ -75,9 +75,9 @@ public class Dalmedex_NX_NxActiveEventListenerWrap
 			// One argument wraps a plain function. With two or more arguments, argument 2 must be
 			// a table bound as self, and anything past index 2 is ignored. With zero arguments,
 			// CheckLuaFunction raises.
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			LuaFunction func = ToLua.CheckLuaFunction(L, 1);
-			if (num == 1)
+			if (count == 1)
 			{
 				Delegate d = DelegateTraits<Dalmedex.NX.NxActiveEventListener.VoidDelegate>.Create(func);
 				ToLua.Push(L, d);
@@ -105,9 +105,9 @@ public class Dalmedex_NX_NxActiveEventListenerWrap
 		{
 			// Same arity rule as VoidDelegate: one argument is a plain function, and a second
 			// argument must be a table used as self.
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			LuaFunction func = ToLua.CheckLuaFunction(L, 1);
-			if (num == 1)
+			if (count == 1)
 			{
 				Delegate d = DelegateTraits<Dalmedex.NX.NxActiveEventListener.BoolDelegate>.Create(func);
 				ToLua.Push(L, d);

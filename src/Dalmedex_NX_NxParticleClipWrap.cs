@@ -25,29 +25,29 @@ public class Dalmedex_NX_NxParticleClipWrap
 			// Arity dispatch stands in for default parameters. One argument uses "nx_clip" and
 			// "Custom/UI/nx_clip". Two arguments override only the first name, so Set(go, "box")
 			// still uses "Custom/UI/nx_clip". Keep the defaults identical across branches.
-			int num = LuaDLL.lua_gettop(L);
-			if (num == 1)
+			int count = LuaDLL.lua_gettop(L);
+			if (count == 1)
 			{
 				UnityEngine.GameObject go = (UnityEngine.GameObject)ToLua.CheckObject(L, 1, typeof(UnityEngine.GameObject));
 				Dalmedex.NX.NxParticleClip o = Dalmedex.NX.NxParticleClip.Set(go, "nx_clip", "Custom/UI/nx_clip");
 				ToLua.Push(L, o);
 				result = 1;
 			}
-			else if (num == 2)
+			else if (count == 2)
 			{
-				UnityEngine.GameObject go2 = (UnityEngine.GameObject)ToLua.CheckObject(L, 1, typeof(UnityEngine.GameObject));
+				UnityEngine.GameObject go = (UnityEngine.GameObject)ToLua.CheckObject(L, 1, typeof(UnityEngine.GameObject));
 				string clipUniformShaderBoundingBoxName = ToLua.CheckString(L, 2);
-				Dalmedex.NX.NxParticleClip o2 = Dalmedex.NX.NxParticleClip.Set(go2, clipUniformShaderBoundingBoxName, "Custom/UI/nx_clip");
-				ToLua.Push(L, o2);
+				Dalmedex.NX.NxParticleClip o = Dalmedex.NX.NxParticleClip.Set(go, clipUniformShaderBoundingBoxName, "Custom/UI/nx_clip");
+				ToLua.Push(L, o);
 				result = 1;
 			}
-			else if (num == 3)
+			else if (count == 3)
 			{
-				UnityEngine.GameObject go3 = (UnityEngine.GameObject)ToLua.CheckObject(L, 1, typeof(UnityEngine.GameObject));
-				string clipUniformShaderBoundingBoxName2 = ToLua.CheckString(L, 2);
+				UnityEngine.GameObject go = (UnityEngine.GameObject)ToLua.CheckObject(L, 1, typeof(UnityEngine.GameObject));
+				string clipUniformShaderBoundingBoxName = ToLua.CheckString(L, 2);
 				string clipShaderName = ToLua.CheckString(L, 3);
-				Dalmedex.NX.NxParticleClip o3 = Dalmedex.NX.NxParticleClip.Set(go3, clipUniformShaderBoundingBoxName2, clipShaderName);
-				ToLua.Push(L, o3);
+				Dalmedex.NX.NxParticleClip o = Dalmedex.NX.NxParticleClip.Set(go, clipUniformShaderBoundingBoxName, clipShaderName);
+				ToLua.Push(L, o);
 				result = 1;
 			}
 			else

@@ -78,10 +78,10 @@ public class Dalmedex_NX_UIModelManagerWrap
 			}
 			if (count == 3)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager2 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
-				string strPath2 = ToLua.CheckString(L, 2);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				string strPath = ToLua.CheckString(L, 2);
 				bool bCacheInDontDestroyRoot = LuaDLL.luaL_checkboolean(L, 3);
-				uIModelManager2.UnLoad(strPath2, bCacheInDontDestroyRoot);
+				uIModelManager.UnLoad(strPath, bCacheInDontDestroyRoot);
 				result = 0;
 				return result;
 			}
@@ -115,24 +115,24 @@ public class Dalmedex_NX_UIModelManagerWrap
 			}
 			if (count == 4)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager2 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
-				string strPath2 = ToLua.CheckString(L, 2);
-				ResourceCallback callback2 = (ResourceCallback)ToLua.CheckDelegate<ResourceCallback>(L, 3);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				string strPath = ToLua.CheckString(L, 2);
+				ResourceCallback callback = (ResourceCallback)ToLua.CheckDelegate<ResourceCallback>(L, 3);
 				bool bCacheInDontDestroyRoot = LuaDLL.luaL_checkboolean(L, 4);
-				uIModelManager2.GetAssetObject(strPath2, callback2, bCacheInDontDestroyRoot, null);
+				uIModelManager.GetAssetObject(strPath, callback, bCacheInDontDestroyRoot, null);
 				result = 0;
 				return result;
 			}
 			if (count == 5)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager3 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
-				string strPath3 = ToLua.CheckString(L, 2);
-				ResourceCallback callback3 = (ResourceCallback)ToLua.CheckDelegate<ResourceCallback>(L, 3);
-				bool bCacheInDontDestroyRoot2 = LuaDLL.luaL_checkboolean(L, 4);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				string strPath = ToLua.CheckString(L, 2);
+				ResourceCallback callback = (ResourceCallback)ToLua.CheckDelegate<ResourceCallback>(L, 3);
+				bool bCacheInDontDestroyRoot = LuaDLL.luaL_checkboolean(L, 4);
 				// ToVarObject performs no check, so the last argument may be any Lua value, nil
 				// included.
 				object extData = ToLua.ToVarObject(L, 5);
-				uIModelManager3.GetAssetObject(strPath3, callback3, bCacheInDontDestroyRoot2, extData);
+				uIModelManager.GetAssetObject(strPath, callback, bCacheInDontDestroyRoot, extData);
 				result = 0;
 				return result;
 			}
@@ -165,35 +165,35 @@ public class Dalmedex_NX_UIModelManagerWrap
 			}
 			if (count == 4)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager2 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
-				string strPath2 = ToLua.CheckString(L, 2);
-				Dalmedex.NX.UIModelManager.LoadUIFinish onFinish2 = (Dalmedex.NX.UIModelManager.LoadUIFinish)ToLua.CheckDelegate<Dalmedex.NX.UIModelManager.LoadUIFinish>(L, 3);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				string strPath = ToLua.CheckString(L, 2);
+				Dalmedex.NX.UIModelManager.LoadUIFinish onFinish = (Dalmedex.NX.UIModelManager.LoadUIFinish)ToLua.CheckDelegate<Dalmedex.NX.UIModelManager.LoadUIFinish>(L, 3);
 				// From four arguments up, the parent slot is checked as a GameObject.
 				GameObject uiParent = (GameObject)ToLua.CheckObject(L, 4, typeof(GameObject));
-				uIModelManager2.GetUIGameObject(strPath2, onFinish2, uiParent, true, null);
+				uIModelManager.GetUIGameObject(strPath, onFinish, uiParent, true, null);
 				result = 0;
 				return result;
 			}
 			if (count == 5)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager3 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
-				string strPath3 = ToLua.CheckString(L, 2);
-				Dalmedex.NX.UIModelManager.LoadUIFinish onFinish3 = (Dalmedex.NX.UIModelManager.LoadUIFinish)ToLua.CheckDelegate<Dalmedex.NX.UIModelManager.LoadUIFinish>(L, 3);
-				GameObject uiParent2 = (GameObject)ToLua.CheckObject(L, 4, typeof(GameObject));
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				string strPath = ToLua.CheckString(L, 2);
+				Dalmedex.NX.UIModelManager.LoadUIFinish onFinish = (Dalmedex.NX.UIModelManager.LoadUIFinish)ToLua.CheckDelegate<Dalmedex.NX.UIModelManager.LoadUIFinish>(L, 3);
+				GameObject uiParent = (GameObject)ToLua.CheckObject(L, 4, typeof(GameObject));
 				bool bCacheInDontDestroyRoot = LuaDLL.luaL_checkboolean(L, 5);
-				uIModelManager3.GetUIGameObject(strPath3, onFinish3, uiParent2, bCacheInDontDestroyRoot, null);
+				uIModelManager.GetUIGameObject(strPath, onFinish, uiParent, bCacheInDontDestroyRoot, null);
 				result = 0;
 				return result;
 			}
 			if (count == 6)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager4 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
-				string strPath4 = ToLua.CheckString(L, 2);
-				Dalmedex.NX.UIModelManager.LoadUIFinish onFinish4 = (Dalmedex.NX.UIModelManager.LoadUIFinish)ToLua.CheckDelegate<Dalmedex.NX.UIModelManager.LoadUIFinish>(L, 3);
-				GameObject uiParent3 = (GameObject)ToLua.CheckObject(L, 4, typeof(GameObject));
-				bool bCacheInDontDestroyRoot2 = LuaDLL.luaL_checkboolean(L, 5);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				string strPath = ToLua.CheckString(L, 2);
+				Dalmedex.NX.UIModelManager.LoadUIFinish onFinish = (Dalmedex.NX.UIModelManager.LoadUIFinish)ToLua.CheckDelegate<Dalmedex.NX.UIModelManager.LoadUIFinish>(L, 3);
+				GameObject uiParent = (GameObject)ToLua.CheckObject(L, 4, typeof(GameObject));
+				bool bCacheInDontDestroyRoot = LuaDLL.luaL_checkboolean(L, 5);
 				object extData = ToLua.ToVarObject(L, 6);
-				uIModelManager4.GetUIGameObject(strPath4, onFinish4, uiParent3, bCacheInDontDestroyRoot2, extData);
+				uIModelManager.GetUIGameObject(strPath, onFinish, uiParent, bCacheInDontDestroyRoot, extData);
 				result = 0;
 				return result;
 			}
@@ -225,10 +225,10 @@ public class Dalmedex_NX_UIModelManagerWrap
 			}
 			if (count == 3)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager2 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
 				string strPath = ToLua.CheckString(L, 2);
-				GameObject uiGameObject2 = (GameObject)ToLua.CheckObject(L, 3, typeof(GameObject));
-				uIModelManager2.DestroyUIGameObject(strPath, uiGameObject2);
+				GameObject uiGameObject = (GameObject)ToLua.CheckObject(L, 3, typeof(GameObject));
+				uIModelManager.DestroyUIGameObject(strPath, uiGameObject);
 				result = 0;
 				return result;
 			}
@@ -261,11 +261,11 @@ public class Dalmedex_NX_UIModelManagerWrap
 			}
 			if (count == 3)
 			{
-				Dalmedex.NX.UIModelManager uIModelManager2 = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
+				Dalmedex.NX.UIModelManager uIModelManager = (Dalmedex.NX.UIModelManager)ToLua.CheckObject<Dalmedex.NX.UIModelManager>(L, 1);
 				GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-				GameObject go2 = (GameObject)ToLua.CheckObject(L, 3, typeof(GameObject));
-				GameObject o2 = uIModelManager2.AddChild(parent, go2);
-				ToLua.PushSealed(L, o2);
+				GameObject go = (GameObject)ToLua.CheckObject(L, 3, typeof(GameObject));
+				GameObject o = uIModelManager.AddChild(parent, go);
+				ToLua.PushSealed(L, o);
 				result = 1;
 				return result;
 			}
@@ -332,8 +332,8 @@ public class Dalmedex_NX_UIModelManagerWrap
 			else
 			{
 				LuaTable self = ToLua.CheckLuaTable(L, 2);
-				Delegate o2 = DelegateTraits<Dalmedex.NX.UIModelManager.LoadUIFinish>.Create(func, self);
-				ToLua.Push(L, o2);
+				Delegate o = DelegateTraits<Dalmedex.NX.UIModelManager.LoadUIFinish>.Create(func, self);
+				ToLua.Push(L, o);
 			}
 			result = 1;
 		}
