@@ -65,7 +65,7 @@ namespace Dalmedex.NX
         {
             get
             {
-                return m_intStance;
+                return m_instance;
             }
         }
 
@@ -74,19 +74,19 @@ namespace Dalmedex.NX
             ShaderManager.Instance.Init(delegate ()
             {
                 GameObject obj = GameObject.Find("LuaManager");
-                m_intStance = obj.AddComponent<LuaManager>();
+                m_instance = obj.AddComponent<LuaManager>();
             });
         }
 
         public static void Destroy()
         {
-            if (null != m_intStance)
+            if (null != m_instance)
             {
-                m_intStance.CallFunction("MainOnApplicationQuit");
+                m_instance.CallFunction("MainOnApplicationQuit");
 
-                m_intStance.Close();
-                Destroy(m_intStance);
-                m_intStance = null;
+                m_instance.Close();
+                Destroy(m_instance);
+                m_instance = null;
             }
         }
 
@@ -238,7 +238,7 @@ namespace Dalmedex.NX
             m_fltLastTime = Time.realtimeSinceStartup;
         }
 
-        static LuaManager m_intStance;
+        static LuaManager m_instance;
 
         LuaState m_luaState;
         LuaLoader m_loader;
