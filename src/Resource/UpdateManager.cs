@@ -168,10 +168,10 @@ namespace Resource
             }
         }
 
-        public static string GetMD5(string str1)
+        public static string GetMD5(string str)
         {
             MD5 md = MD5.Create();
-            byte[] buffer = md.ComputeHash(Encoding.UTF8.GetBytes(str1));
+            byte[] buffer = md.ComputeHash(Encoding.UTF8.GetBytes(str));
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < buffer.Length; i++)
             {
